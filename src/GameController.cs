@@ -410,6 +410,7 @@ public class GameController : MonoBehaviour {
         }
         if (GameObject.Find("Pause_Dialog")) {
             Destroy(GameObject.Find("Pause_Dialog"));
+            Time.timeScale = 1;
         }
         if (isAdsSubscribe == false) {
             customAds.SetActive(true);

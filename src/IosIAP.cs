@@ -61,6 +61,7 @@ public class IosIAP : MonoBehaviour {
 		{
 			DontDestroyOnLoad(gameObject);
 			instance = this;
+			init();
 		}
 	}
 

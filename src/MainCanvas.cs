@@ -106,7 +106,7 @@ public class MainCanvas : MonoBehaviour
             {
                 // The second argument is 0 when no notification panel is open and 3 when one is
                 // already showing.
-                FindObjectOfType<SetMove_Score_Time>().achievementNotifcationPnale("Play 5 Game", GameObject.Find("AchievementNotificationPanel") == null ? 0 : 3);
+                StartCoroutine(FindObjectOfType<SetMove_Score_Time>().achievementNotifcationPnale("Play 5 Game", GameObject.Find("AchievementNotificationPanel") == null ? 0 : 3));
             }
         }
         if (GameSparkManager.instance.Play_10Game < 10)
@@ -119,7 +119,7 @@ public class MainCanvas : MonoBehaviour
             }
             if (GameSparkManager.instance.Play_10Game == 10)
             {
-                FindObjectOfType<SetMove_Score_Time>().achievementNotifcationPnale("Play 10 Game", GameObject.Find("AchievementNotificationPanel") == null ? 0 : 3);
+                StartCoroutine(FindObjectOfType<SetMove_Score_Time>().achievementNotifcationPnale("Play 10 Game", GameObject.Find("AchievementNotificationPanel") == null ? 0 : 3));
             }
         }
         // Each new game resets the free undo allowance to 3 and shows that number on the counter.

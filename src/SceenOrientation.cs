@@ -64,6 +64,11 @@ public class SceenOrientation : MonoBehaviour
     {
     }
 
+    private void Update()
+    {
+        check_orienatation();
+    }
+
     public void check_orienatation()
     {
 
@@ -77,7 +82,7 @@ public class SceenOrientation : MonoBehaviour
             islandScpe = false;
             check = true;
             // Both branches pass the portrait canvas first; Shift_card uses the flags set just
-            // above to pick the direction.
+            // above to move the cards onto the table now shown.
             Shift_card(Porta_Canvas, Land_Canvas);
         }
         else if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft)
@@ -100,19 +105,18 @@ public class SceenOrientation : MonoBehaviour
         if (isPortrait && check == true)
         {
             check = false;
-            if (porta.GetComponent<MainCanvas>().foundation != null)
+            if (land.GetComponent<MainCanvas>().foundation != null)
             {
-                for (int i = 0; i < porta.GetComponent<MainCanvas>().foundation.Count; i++)
+                for (int i = 0; i < land.GetComponent<MainCanvas>().foundation.Count; i++)
                 {
-                    if (porta.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
+                    if (land.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                     {
-                        for (int j = 0; j < porta.GetComponent<MainCanvas>().foundation[i].transform.childCount; j++)
+                        while (land.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                         {
-                            // Moving a child out shrinks childCount while j still rises, so cards
-                            // are reparented by index.
-                            porta.GetComponent<MainCanvas>().foundation[i].transform.GetChild(j).SetParent(land.GetComponent<MainCanvas>().foundation[i].transform);
+                            // The bottom card moves on each pass, so the pile keeps its order.
+                            GameObject Card = land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
+                            Card.transform.SetParent(porta.GetComponent<MainCanvas>().foundation[i].transform);
 
-                            GameObject Card = land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(j).gameObject;
                             Card.GetComponent<RectTransform>().localPosition = Vector3.zero;
                             Card.GetComponent<RectTransform>().localScale = Vector3.one;
                         }
@@ -123,22 +127,20 @@ public class SceenOrientation : MonoBehaviour
         else if (islandScpe)
         {
             check = false;
-            if (land.GetComponent<MainCanvas>().foundation != null)
+            if (porta.GetComponent<MainCanvas>().foundation != null)
             {
-                for (int i = 0; i < land.GetComponent<MainCanvas>().foundation.Count; i++)
+                for (int i = 0; i < porta.GetComponent<MainCanvas>().foundation.Count; i++)
                 {
 
-                    if (land.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
+                    if (porta.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                     {
-                        int j = 0;
-                        while (i < land.GetComponent<MainCanvas>().foundation[i].transform.childCount)
+                        while (porta.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                         {
-                            land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(j).SetParent(porta.GetComponent<MainCanvas>().foundation[i].transform);
+                            GameObject Card = porta.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
+                            Card.transform.SetParent(land.GetComponent<MainCanvas>().foundation[i].transform);
 
-                            GameObject Card = land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(j).gameObject;
                             Card.GetComponent<RectTransform>().localPosition = Vector3.zero;
                             Card.GetComponent<RectTransform>().localScale = Vector3.one;
-                            j++;
                         }
                     }
                 }

@@ -124,6 +124,7 @@ public class SetMove_Score_Time : MonoBehaviour
     }
     public void Setting_btn()
     {
+        StartCoroutine(wait_Setting_panel());
     }
 
     public IEnumerator wait_Setting_panel()
