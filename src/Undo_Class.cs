@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// One undo step: the card (or "Stock" for a recycle), the pile it came from, its world position
+/// there and its sibling index.
+/// </summary>
+public class Undo_Class
+{
+    public string Card_name;
+    public string parent_from;
+    public Vector3 Word_Pos;
+    public int index;
+}
