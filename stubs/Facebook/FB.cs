@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's sign-in (a sign-in service, not rebuilt): signs in as the machine's user and answers its name.
+// Stand-in for the Facebook SDK's sign-in (a sign-in service, not rebuilt): signs in as the machine's user after a short while and answers its name.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,11 +41,15 @@ namespace Facebook.Unity
             get { return user != null; }
         }
 
+        // The sign-in dialog answers after 1.5 s of frames, as the phone's answers later.
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            user = Environment.UserName;
-            Debug.Log("FB: signed in as " + user);
-            callback?.Invoke(new Result { ResultDictionary = new Dictionary<string, object> { { "user_id", user } } });
+            Engine.After(90, () =>
+            {
+                user = Environment.UserName;
+                Debug.Log("FB: signed in as " + user);
+                callback?.Invoke(new Result { ResultDictionary = new Dictionary<string, object> { { "user_id", user } } });
+            });
         }
 
         public static void LogOut()

@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         static readonly List<KeyValuePair<Object, Func<float, bool>>> tweens = new List<KeyValuePair<Object, Func<float, bool>>>();
+        static readonly List<KeyValuePair<int, Action>> answers = new List<KeyValuePair<int, Action>>();
 
         class InvokeCall
         {
@@ -72,6 +73,8 @@ namespace UnityEngine
                     Safe(() => end = t.Value(Time.deltaTime));
                     if (end) tweens.Remove(t);
                 }
+                foreach (var a in answers.ToArray())
+                    if (a.Key <= frameCount) { answers.Remove(a); Safe(a.Value); }
                 FlushDestroys();
             }
             finally
@@ -103,6 +106,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             tweens.Clear();
+            answers.Clear();
             pending = null;
             pendingScene = null;
             inFrame = false;
@@ -118,6 +122,13 @@ namespace UnityEngine
         public static void AddTween(Object owner, Func<float, bool> step)
         {
             tweens.Add(new KeyValuePair<Object, Func<float, bool>>(owner, step));
+        }
+
+        // A plug-in's answer that comes later (the sign-in dialog): runs after that many frames,
+        // whatever the time scale.
+        public static void After(int frames, Action answer)
+        {
+            answers.Add(new KeyValuePair<int, Action>(frameCount + frames, answer));
         }
 
         internal static bool Safe(Action a)
