@@ -402,7 +402,7 @@ public class TouchManager : MonoBehaviour
         {
             // A release within 0.35 world units of the press point counts as a tap and goes to
             // Simple_tap_card; anything further counts as a drag and is dropped on the nearest
-            // column that accepts it.
+            // column that accepts it, or slides back when none does.
             if (Vector2.Distance(_startPressPosition, Camera.main.ScreenToWorldPoint(Input.mousePosition)) < 0.35)
             {
                 if (!main_canvas.IsCardSelected)
@@ -417,6 +417,10 @@ public class TouchManager : MonoBehaviour
                 if (closest != null && closest.tag.Contains("tableus"))
                 {
                     main_canvas.MoveCard(closest, SelectedObject);
+                }
+                else
+                {
+                    StartCoroutine(main_canvas.Replace_Card(SelectedObject));
                 }
             }
         }
