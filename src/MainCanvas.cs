@@ -144,6 +144,7 @@ public class MainCanvas : MonoBehaviour
             }else if (GameObject.Find("Pause_Dialog") != null)
             {
                 Destroy(GameObject.Find("Pause_Dialog"));
+                Time.timeScale = 1;
             }else if (GameObject.Find("Theme_Dialog") != null)
             {
                 Destroy(GameObject.Find("Theme_Dialog"));
