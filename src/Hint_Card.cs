@@ -156,8 +156,9 @@ public class Hint_Card : MonoBehaviour
                         {
                             Transform tab_child_at_lastIndex = main_canvas.tableus_list[j].transform.GetChild(main_canvas.tableus_list[j].transform.childCount - 1);
                             // A red card needs a black pile top one value higher. For example, a
-                            // red 6 goes on a black 7.
-                            if (HintCard.GetComponent<Card>().card_color == CardColour.Red)
+                            // red 6 goes on a black 7. The top of its own pile is tested for a
+                            // foundation instead.
+                            if (HintCard.GetComponent<Card>().card_color == CardColour.Red && !HintCard.Equals(tab_child_at_lastIndex.gameObject))
                             {
                                 if (tab_child_at_lastIndex.GetComponent<Card>().card_color == CardColour.Black && HintCard.GetComponent<Card>().Card_value == tab_child_at_lastIndex.GetComponent<Card>().Card_value - 1)
                                 {
@@ -167,7 +168,7 @@ public class Hint_Card : MonoBehaviour
                                 }
 
                             }
-                            else if (tab_child_at_lastIndex.GetComponent<Card>().card_color == CardColour.Red)
+                            else if (tab_child_at_lastIndex.GetComponent<Card>().card_color == CardColour.Red && !HintCard.Equals(tab_child_at_lastIndex.gameObject))
                             {
                                 if (HintCard.GetComponent<Card>().Card_value == tab_child_at_lastIndex.GetComponent<Card>().Card_value - 1)
                                 {
@@ -176,7 +177,7 @@ public class Hint_Card : MonoBehaviour
                                     isMoveAvailable = true;
                                 }
                             }
-                            else if (HintCard.Equals(tab_child_at_lastIndex))
+                            else if (HintCard.Equals(tab_child_at_lastIndex.gameObject))
                             {
 
                                 if (HintCard.tag == "Card")
