@@ -36,7 +36,14 @@ namespace UnityEngine.UI
 
     public class Text : Behaviour
     {
-        public string text = "";
+        string value = "";
+
+        // As in Unity, null is kept as "".
+        public string text
+        {
+            get { return value; }
+            set { this.value = value ?? ""; }
+        }
     }
 
     public class Button : Behaviour
