@@ -33,12 +33,6 @@ public class AccountTests : HostTest
         return GameSparkManager.instance.StringToDictionary(PlayerPrefs.GetString(key)).Values.ToArray();
     }
 
-    static string[] Notices()
-    {
-        return Find("Canvas").transform.Cast<Transform>().Where(t => t.name == "AchievementNotificationPanel")
-            .Select(t => t.GetComponentInChildren<TMPro.TextMeshProUGUI>().text).ToArray();
-    }
-
     static LogEventRequest Last(string key)
     {
         return GameSparksEvents.Sent.Last(e => e.EventKey == key);

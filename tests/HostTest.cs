@@ -59,6 +59,13 @@ public abstract class HostTest
         return Find(path).GetComponentInChildren<TMPro.TextMeshProUGUI>().text;
     }
 
+    // The achievement notices shown on the canvas, oldest first.
+    protected static string[] Notices()
+    {
+        return Find("Canvas").transform.Cast<Transform>().Where(t => t.name == "AchievementNotificationPanel")
+            .Select(t => t.GetComponentInChildren<TMPro.TextMeshProUGUI>().text).ToArray();
+    }
+
     protected static string[] Events()
     {
         return GameSparksEvents.Sent.Select(e => e.EventKey).ToArray();
