@@ -3,8 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -14,6 +16,7 @@ using UnityEngine.UI;
 public static partial class HostApp
 {
     const int DragSteps = 5;
+    static readonly Regex Indexed = new Regex(@"^(.*)\[([1-9][0-9]*)\]$");
 
     // Registers the scenes, loads "Main" at once and runs its first frame.
     public static void Start()
@@ -115,11 +118,42 @@ public static partial class HostApp
         return words;
     }
 
+    // A GameObject.Find path, where a segment name[n] is the n-th (from 1) active child of that
+    // name at that place (the segments after it are then each the first active child of the name).
     static GameObject Find(string path, out string error)
     {
-        GameObject g = GameObject.Find(path);
+        string[] parts = path.Split('/');
+        int i = Array.FindIndex(parts, p => Indexed.IsMatch(p));
+        GameObject g = i < 0 ? GameObject.Find(path) : null;
+        IEnumerable<GameObject> level = i == 0 ? SceneManager.GetActiveScene().GetRootGameObjects()
+            : i > 0 ? Children(GameObject.Find(string.Join("/", parts, 0, i))) : null;
+        for (; i >= 0 && i < parts.Length; i++)
+        {
+            Match m = Indexed.Match(parts[i]);
+            string name = m.Success ? m.Groups[1].Value : parts[i];
+            int n = m.Success ? int.Parse(m.Groups[2].Value) : 1;
+            g = level.Where(c => c.activeInHierarchy && c.name == name).Skip(n - 1).FirstOrDefault();
+            level = Children(g);
+        }
         error = g == null ? "no active object at " + path : null;
         return g;
+    }
+
+    static IEnumerable<GameObject> Children(GameObject g)
+    {
+        return g == null ? Enumerable.Empty<GameObject>() : g.transform.Cast<Transform>().Select(t => t.gameObject);
+    }
+
+    // What a finger on the object touches: the topmost active object with an Image in its subtree
+    // (a child draws over its parent, a later sibling over an earlier one), or null.
+    static GameObject Touched(GameObject g)
+    {
+        GameObject top = g.GetComponent<Image>() != null ? g : null;
+        foreach (GameObject child in Children(g).Where(c => c.activeInHierarchy))
+        {
+            top = Touched(child) ?? top;
+        }
+        return top;
     }
 
     static string Click(string path)
@@ -144,8 +178,8 @@ public static partial class HostApp
         return null;
     }
 
-    // A finger down and up on the element: the touch reports it as picked, at its world position
-    // (the camera maps screen to world one to one).
+    // A finger down and up on the element: the touch reports what it touches as picked, at the
+    // element's world position (the camera maps screen to world one to one).
     static string Tap(string path)
     {
         string error;
@@ -155,6 +189,10 @@ public static partial class HostApp
             return error;
         }
         Vector3 at = g.transform.position;
+        if ((g = Touched(g)) == null)
+        {
+            return NoTouch(path);
+        }
         Touch(EasyTouch.RaiseTouchStart, g, at);
         Engine.Frame();
         Touch(EasyTouch.RaiseTouchUp, g, at);
@@ -162,7 +200,7 @@ public static partial class HostApp
     }
 
     // A finger down on the first element, moved in steps onto the second one's position (a frame a
-    // step; the touch keeps the first element as picked, as EasyTouch does), then lifted.
+    // step; the touch keeps what it first touched as picked, as EasyTouch does), then lifted.
     static string Drag(string from, string to)
     {
         string error;
@@ -173,6 +211,10 @@ public static partial class HostApp
             return error;
         }
         Vector3 start = g.transform.position, end = target.transform.position;
+        if ((g = Touched(g)) == null)
+        {
+            return NoTouch(from);
+        }
         Touch(EasyTouch.RaiseTouchStart, g, start);
         Engine.Frame();
         for (int i = 1; i <= DragSteps; i++)
@@ -182,6 +224,11 @@ public static partial class HostApp
         }
         Touch(EasyTouch.RaiseTouchUp, g, end);
         return null;
+    }
+
+    static string NoTouch(string path)
+    {
+        return "nothing at " + path + " takes a touch (no active Image there)";
     }
 
     static void Touch(Action<Gesture> raise, GameObject picked, Vector3 at)

@@ -304,6 +304,19 @@ public class PlayTests : HostTest
         Near(h2.position, Blink().position);
     }
 
+    [Fact]
+    public void G3_a_face_down_card_takes_no_tap()
+    {
+        Deal();
+        Tops(OneMove);
+        Transform hidden = Column(5).GetChild(0);
+        Face(hidden, "C4");
+        Tap(hidden);
+        Assert.Same(hidden, Column(5).GetChild(0));
+        Assert.NotNull(hidden.Find("Back"));
+        Assert.Equal("0", Text(G + "/Move"));
+    }
+
     static Transform Column(int n)
     {
         return Table.tableus_list[n - 1].transform;

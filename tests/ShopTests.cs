@@ -32,11 +32,10 @@ public class ShopTests : HostTest
         Click(path);
     }
 
-    // The background tiles are all named "background": the one to click gets a name of its own.
-    static void ClickTile(int index)
+    // The background tiles are all named "background"; index is from 0.
+    static string Tile(int index)
     {
-        Find(Bgs + "/Content").transform.GetChild(index).name = "pick";
-        Click(Bgs + "/Content/pick/Tile");
+        return Bgs + "/Content/background[" + (index + 1) + "]";
     }
 
     static Sprite S(string path)
@@ -213,7 +212,7 @@ public class ShopTests : HostTest
         OpenShop();
         Click(D + "/Window/BackgroundTab");
         Assert.Same(S("Backgrounds/Locked/Background 3"), TileSprite(2));
-        ClickTile(2);
+        Click(Tile(2) + "/Tile");
         string buy = D + "/Background 3/Panel";
         Assert.Same(S("Backgrounds/Locked/Background 3"), SpriteAt(buy + "/Image"));
 
@@ -221,13 +220,13 @@ public class ShopTests : HostTest
         Assert.Equal(1, PlayerPrefs.GetInt("bg_Background 3"));
         Assert.Null(Find(D + "/Background 3"));
         Assert.Equal("Success", PopupText(D + "/Popup(Clone)"));
-        Assert.Same(S("Backgrounds/Unlocked/Background 3"), TileSprite(2));
+        Assert.Same(S("Backgrounds/Unlocked/Background 3 Unlocked"), TileSprite(2));
         Assert.Same(S("Backgrounds/Locked/Background 4"), TileSprite(3));
 
-        ClickTile(2);
+        Click(Tile(2) + "/Tile");
         Sprite table3 = S("Backgrounds/Table/Background 3");
         Assert.Same(table3, SpriteAt(T + "/Background"));
-        Assert.NotNull(Find(Bgs + "/Content/pick/Check"));
+        Assert.StartsWith("Check", Run("show \"" + Tile(2) + "/Check\""));
         Assert.Equal(2, PlayerPrefs.GetInt("Background"));
 
         Restart();
@@ -260,7 +259,7 @@ public class ShopTests : HostTest
         for (int i = 10; i <= 12; i++)
         {
             Assert.Equal(1, PlayerPrefs.GetInt("bg_Background " + i));
-            Assert.Same(S("Backgrounds/Unlocked/Background " + i), TileSprite(i - 1));
+            Assert.Same(S("Backgrounds/Unlocked/Background " + i + " Unlocked"), TileSprite(i - 1));
         }
         Assert.Equal(0, Find(BgPicker + "/Content").transform.childCount);
         Assert.Equal("Success", PopupText(D + "/Popup(Clone)"));
@@ -398,7 +397,7 @@ public class ShopTests : HostTest
         Assert.Equal(5, Find(CardPicker + "/Content").transform.childCount);
         Click(CardPicker + "/Close");
         Click(D + "/Window/BackgroundTab");
-        ClickTile(0);
+        Click(Tile(0) + "/Tile");
         Click(D + "/Background 1/Panel/Buy");
         Assert.NotNull(Find(D + "/Background 1"));
         Click(D + "/Background 1/Panel/Close");
