@@ -101,8 +101,9 @@ public class SceenOrientation : MonoBehaviour
     {
 
         // check makes one orientation change move cards only once. Foundation lists in both
-        // canvases must have the same length and order.
-        if (isPortrait && check == true)
+        // canvases must have the same length and order. A portrait table not started yet (its
+        // Start would clear them) gets the cards at the next frame's check.
+        if (isPortrait && check == true && porta.GetComponent<MainCanvas>().setmove_score != null)
         {
             check = false;
             if (land.GetComponent<MainCanvas>().foundation != null)

@@ -247,21 +247,20 @@ public class GameFlowTests : HostTest
         Assert.Equal("Easter 2", land.tableus_list[1].transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal("Background 4", land.Background.GetComponent<Image>().sprite.name);
 
+        Assert.Equal("", Run("tap " + Q(G + "/Columns/tableaus 7/SA")));
+        Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
         Run("orient portrait");
         Assert.NotNull(Find("Canvas/Portrait"));
         Assert.Null(Find(T));
-        Run("orient landscape");
-        Lay(land, land.foundation[1].transform, "HA", "H2", "H3");
-        Lay(land, land.foundation[3].transform, "CA");
-        Run("orient portrait");
-        Assert.Equal(new[] { "HA", "H2", "H3" }, Names(porta.foundation[1].transform));
-        Assert.Equal(new[] { "CA" }, Names(porta.foundation[3].transform));
-        foreach (Transform card in porta.foundation.SelectMany(f => f.transform.Cast<Transform>()))
-        {
-            Assert.True(Vector3.Distance(Vector3.zero, card.localPosition) < 0.001f);
-            Assert.True(Vector3.Distance(Vector3.one, card.localScale) < 0.001f);
-        }
+        Assert.Equal(new[] { "SA" }, Names(porta.foundation[0].transform));
+        Transform ace = porta.foundation[0].transform.GetChild(0);
+        Assert.True(Vector3.Distance(Vector3.zero, ace.localPosition) < 0.001f);
+        Assert.True(Vector3.Distance(Vector3.one, ace.localScale) < 0.001f);
         Assert.All(land.foundation, f => Assert.Equal(0, f.transform.childCount));
+
+        Run("orient landscape");
+        Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
+        Assert.Equal(52, Piles(land).Sum(p => p.Cast<Transform>().Count(c => c.name != " Back")));
     }
 
     [Fact]
