@@ -35,7 +35,6 @@ public class New_game_dialog : MonoBehaviour
     }
     public void No()
     {
-        Time.timeScale = 1;
         Destroy(gameObject);
     }
 }

@@ -182,8 +182,6 @@ public class Pause_dialog : MonoBehaviour
 
     public void exit_no()
     {
-        // Clears the time scale even though the pause menu stays open.
-        Time.timeScale = 1;
         exitDilaog.SetActive(false);
 
     }

@@ -148,10 +148,20 @@ public class GameFlowTests : HostTest
         AssertFreshTable();
     }
 
+    // The clock stands still under the open pause dialog.
+    static void AssertFrozen()
+    {
+        string time = Text(G + "/Time");
+        Run("wait 3");
+        Assert.Equal(time, Text(G + "/Time"));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
     [Fact]
     public void G11_pause_dialog()
     {
         Deal();
+        Run("tap " + Q(G + "/Stock_card/Stock/ Back"));
         SoundManager sound = SoundManager._Instance;
         Run("click " + G + "/Pause");
         Assert.NotNull(Find(P));
@@ -181,6 +191,7 @@ public class GameFlowTests : HostTest
         Assert.Null(Find(T + "/New_game_dialog"));
         Assert.NotNull(Find(P));
         Assert.True(Table.IsGameStarted);
+        AssertFrozen();
         Run("click " + Q(P + "/New game"));
         Run("click " + T + "/New_game_dialog/Yes");
         Assert.Null(Find(P));
@@ -192,6 +203,7 @@ public class GameFlowTests : HostTest
         Run("click " + P + "/Exit/No");
         Assert.Null(Find(P + "/Exit"));
         Assert.NotNull(Find(P));
+        AssertFrozen();
         Run("click " + P + "/Home");
         Run("click " + P + "/Exit/Yes");
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
