@@ -38,9 +38,9 @@ public class SceenOrientation : MonoBehaviour
 
         }
 
-        // Index 0 or a missing key uses the default background; otherwise the index selects from
+        // A missing key uses the default background; otherwise the index selects from
         // Background_list, and an index out of range leaves the prefab sprite unchanged.
-        if (PlayerPrefs.HasKey("Background") && PlayerPrefs.GetInt("Background") > 0)
+        if (PlayerPrefs.HasKey("Background"))
         {
             for (int i = 0; i < Land_Canvas.GetComponent<Hint_Card>().Background_list.Count; i++)
             {

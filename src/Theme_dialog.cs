@@ -226,7 +226,7 @@ public class Theme_dialog : MonoBehaviour
                     card_obj.name = "background";
                     if (PlayerPrefs.GetInt("bg_" + lock_bg_sprite[i].name) == 1)
                     {
-                        if (i == PlayerPrefs.GetInt("Background"))
+                        if (PlayerPrefs.HasKey("Background") && i == PlayerPrefs.GetInt("Background"))
                         {
                             card_obj.transform.GetChild(1).gameObject.SetActive(true);
                         }

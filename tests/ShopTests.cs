@@ -212,6 +212,11 @@ public class ShopTests : HostTest
         EnterGame();
         OpenShop();
         Click(D + "/Window/BackgroundTab");
+        ClickTile(0);
+        PayAndClick(D + "/Background 1/Panel/Buy");
+        Assert.Same(S("Backgrounds/Unlocked/Background 1"), TileSprite(0));
+        Assert.DoesNotContain(Find(Bgs + "/Content").transform.Cast<Transform>(), t => t.GetChild(1).gameObject.activeSelf);
+        Click(D + "/Popup(Clone)/Panel/OK");
         Assert.Same(S("Backgrounds/Locked/Background 3"), TileSprite(2));
         ClickTile(2);
         string buy = D + "/Background 3/Panel";
@@ -232,6 +237,12 @@ public class ShopTests : HostTest
 
         Restart();
         Assert.Same(table3, SpriteAt(T + "/Background"));
+        Click(T + "/Play");
+        OpenShop();
+        Click(D + "/Window/BackgroundTab");
+        ClickTile(0);
+        Restart();
+        Assert.Same(S("Backgrounds/Table/Background 1"), SpriteAt(T + "/Background"));
     }
 
     [Fact]
