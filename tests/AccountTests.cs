@@ -71,17 +71,14 @@ public class AccountTests : HostTest
         Run("click " + G + "/Setting_panel/Achievements");
 
         string[] rows = { "2Days", "3Days", "5Days", "Facebook", "2Deck", "5Deck", "Purchase", "5Game", "10Game" };
-        string[] texts = { "2 / 2", "1 / 3", "1 / 5", null, "2 / 2", "3 / 5", null, "5 / 5", "5 / 10" };
+        string[] texts = { "2 / 2", "1 / 3", "1 / 5", "", "2 / 2", "3 / 5", "", "5 / 5", "5 / 10" };
         float[] fills = { 1, 1 / 3f, 0.2f, 0, 1, 0.6f, 0, 1, 0.5f };
         bool[] greyed = { true, false, false, true, true, false, true, true, false };
         for (int i = 0; i < rows.Length; i++)
         {
             string row = "Canvas/Achievements_dialog/" + rows[i];
-            if (texts[i] != null)
-            {
-                Assert.Equal(texts[i], Text(row + "/Progress"));
-                Assert.Equal(fills[i], Find(row + "/Bar").GetComponent<Image>().fillAmount, 3);
-            }
+            Assert.Equal(texts[i], Text(row + "/Progress"));
+            Assert.Equal(fills[i], Find(row + "/Bar").GetComponent<Image>().fillAmount, 3);
             Assert.Equal(greyed[i] ? Grey : new Color(1, 1, 1), Find(row + "/Icon").GetComponent<Image>().color);
         }
     }
