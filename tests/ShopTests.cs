@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -63,19 +62,6 @@ public class ShopTests : HostTest
     {
         GameObject g = Find(popup);
         return g == null ? null : g.GetComponentInChildren<TextMeshProUGUI>().text;
-    }
-
-    static List<string> Notices()
-    {
-        List<string> texts = new List<string>();
-        foreach (Transform child in Find("Canvas").transform)
-        {
-            if (child.name == "AchievementNotificationPanel")
-            {
-                texts.Add(child.GetComponentInChildren<TextMeshProUGUI>().text);
-            }
-        }
-        return texts;
     }
 
     static GameController Controller
@@ -392,7 +378,7 @@ public class ShopTests : HostTest
             .Concat(Enumerable.Range(1, 12).Select(i => "bg_Background " + i)).ToArray();
         System.Func<string> prefs = () => string.Join("|", keys.Select(k => PlayerPrefs.HasKey(k) + ":" + PlayerPrefs.GetInt(k) + PlayerPrefs.GetString(k)));
         string before = prefs();
-        int notices = Notices().Count;
+        int notices = Notices().Length;
         GameSparksEvents.Sent.Clear();
 
         Click(Shop + "/NoAds_7");
@@ -422,7 +408,7 @@ public class ShopTests : HostTest
         Assert.Equal(before, prefs());
         Assert.Empty(GameSparksEvents.Sent);
         Assert.Null(Find(D + "/Popup(Clone)"));
-        Assert.Equal(notices, Notices().Count);
+        Assert.Equal(notices, Notices().Length);
     }
 
     [Fact]
