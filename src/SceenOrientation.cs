@@ -38,9 +38,9 @@ public class SceenOrientation : MonoBehaviour
 
         }
 
-        // Index 0 or a missing key uses the default background; otherwise the index selects from
+        // A missing key uses the default background; otherwise the index selects from
         // Background_list, and an index out of range leaves the prefab sprite unchanged.
-        if (PlayerPrefs.HasKey("Background") && PlayerPrefs.GetInt("Background") > 0)
+        if (PlayerPrefs.HasKey("Background"))
         {
             for (int i = 0; i < Land_Canvas.GetComponent<Hint_Card>().Background_list.Count; i++)
             {
@@ -101,8 +101,9 @@ public class SceenOrientation : MonoBehaviour
     {
 
         // check makes one orientation change move cards only once. Foundation lists in both
-        // canvases must have the same length and order.
-        if (isPortrait && check == true)
+        // canvases must have the same length and order. A portrait table not started yet (its
+        // Start would clear them) gets the cards at the next frame's check.
+        if (isPortrait && check == true && porta.GetComponent<MainCanvas>().setmove_score != null)
         {
             check = false;
             if (land.GetComponent<MainCanvas>().foundation != null)

@@ -148,10 +148,20 @@ public class GameFlowTests : HostTest
         AssertFreshTable();
     }
 
+    // The clock stands still under the open pause dialog.
+    static void AssertFrozen()
+    {
+        string time = Text(G + "/Time");
+        Run("wait 3");
+        Assert.Equal(time, Text(G + "/Time"));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
     [Fact]
     public void G11_pause_dialog()
     {
         Deal();
+        Run("tap " + Q(G + "/Stock_card/Stock/ Back"));
         SoundManager sound = SoundManager._Instance;
         Run("click " + G + "/Pause");
         Assert.NotNull(Find(P));
@@ -181,6 +191,7 @@ public class GameFlowTests : HostTest
         Assert.Null(Find(T + "/New_game_dialog"));
         Assert.NotNull(Find(P));
         Assert.True(Table.IsGameStarted);
+        AssertFrozen();
         Run("click " + Q(P + "/New game"));
         Run("click " + T + "/New_game_dialog/Yes");
         Assert.Null(Find(P));
@@ -192,6 +203,7 @@ public class GameFlowTests : HostTest
         Run("click " + P + "/Exit/No");
         Assert.Null(Find(P + "/Exit"));
         Assert.NotNull(Find(P));
+        AssertFrozen();
         Run("click " + P + "/Home");
         Run("click " + P + "/Exit/Yes");
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -247,21 +259,20 @@ public class GameFlowTests : HostTest
         Assert.Equal("Easter 2", land.tableus_list[1].transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal("Background 4", land.Background.GetComponent<Image>().sprite.name);
 
+        Assert.Equal("", Run("tap " + Q(G + "/Columns/tableaus 7/SA")));
+        Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
         Run("orient portrait");
         Assert.NotNull(Find("Canvas/Portrait"));
         Assert.Null(Find(T));
-        Run("orient landscape");
-        Lay(land, land.foundation[1].transform, "HA", "H2", "H3");
-        Lay(land, land.foundation[3].transform, "CA");
-        Run("orient portrait");
-        Assert.Equal(new[] { "HA", "H2", "H3" }, Names(porta.foundation[1].transform));
-        Assert.Equal(new[] { "CA" }, Names(porta.foundation[3].transform));
-        foreach (Transform card in porta.foundation.SelectMany(f => f.transform.Cast<Transform>()))
-        {
-            Assert.True(Vector3.Distance(Vector3.zero, card.localPosition) < 0.001f);
-            Assert.True(Vector3.Distance(Vector3.one, card.localScale) < 0.001f);
-        }
+        Assert.Equal(new[] { "SA" }, Names(porta.foundation[0].transform));
+        Transform ace = porta.foundation[0].transform.GetChild(0);
+        Assert.True(Vector3.Distance(Vector3.zero, ace.localPosition) < 0.001f);
+        Assert.True(Vector3.Distance(Vector3.one, ace.localScale) < 0.001f);
         Assert.All(land.foundation, f => Assert.Equal(0, f.transform.childCount));
+
+        Run("orient landscape");
+        Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
+        Assert.Equal(52, Piles(land).Sum(p => p.Cast<Transform>().Count(c => c.name != " Back")));
     }
 
     [Fact]

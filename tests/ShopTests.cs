@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -62,19 +61,6 @@ public class ShopTests : HostTest
     {
         GameObject g = Find(popup);
         return g == null ? null : g.GetComponentInChildren<TextMeshProUGUI>().text;
-    }
-
-    static List<string> Notices()
-    {
-        List<string> texts = new List<string>();
-        foreach (Transform child in Find("Canvas").transform)
-        {
-            if (child.name == "AchievementNotificationPanel")
-            {
-                texts.Add(child.GetComponentInChildren<TextMeshProUGUI>().text);
-            }
-        }
-        return texts;
     }
 
     static GameController Controller
@@ -211,6 +197,11 @@ public class ShopTests : HostTest
         EnterGame();
         OpenShop();
         Click(D + "/Window/BackgroundTab");
+        ClickTile(0);
+        PayAndClick(D + "/Background 1/Panel/Buy");
+        Assert.Same(S("Backgrounds/Unlocked/Background 1"), TileSprite(0));
+        Assert.DoesNotContain(Find(Bgs + "/Content").transform.Cast<Transform>(), t => t.GetChild(1).gameObject.activeSelf);
+        Click(D + "/Popup(Clone)/Panel/OK");
         Assert.Same(S("Backgrounds/Locked/Background 3"), TileSprite(2));
         Click(Tile(2) + "/Tile");
         string buy = D + "/Background 3/Panel";
@@ -231,6 +222,12 @@ public class ShopTests : HostTest
 
         Restart();
         Assert.Same(table3, SpriteAt(T + "/Background"));
+        Click(T + "/Play");
+        OpenShop();
+        Click(D + "/Window/BackgroundTab");
+        ClickTile(0);
+        Restart();
+        Assert.Same(S("Backgrounds/Table/Background 1"), SpriteAt(T + "/Background"));
     }
 
     [Fact]
@@ -380,7 +377,7 @@ public class ShopTests : HostTest
             .Concat(Enumerable.Range(1, 12).Select(i => "bg_Background " + i)).ToArray();
         System.Func<string> prefs = () => string.Join("|", keys.Select(k => PlayerPrefs.HasKey(k) + ":" + PlayerPrefs.GetInt(k) + PlayerPrefs.GetString(k)));
         string before = prefs();
-        int notices = Notices().Count;
+        int notices = Notices().Length;
         GameSparksEvents.Sent.Clear();
 
         Click(Shop + "/NoAds_7");
@@ -410,7 +407,7 @@ public class ShopTests : HostTest
         Assert.Equal(before, prefs());
         Assert.Empty(GameSparksEvents.Sent);
         Assert.Null(Find(D + "/Popup(Clone)"));
-        Assert.Equal(notices, Notices().Count);
+        Assert.Equal(notices, Notices().Length);
     }
 
     [Fact]
