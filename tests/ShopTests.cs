@@ -197,9 +197,9 @@ public class ShopTests : HostTest
         EnterGame();
         OpenShop();
         Click(D + "/Window/BackgroundTab");
-        ClickTile(0);
+        Click(Tile(0) + "/Tile");
         PayAndClick(D + "/Background 1/Panel/Buy");
-        Assert.Same(S("Backgrounds/Unlocked/Background 1"), TileSprite(0));
+        Assert.Same(S("Backgrounds/Unlocked/Background 1 Unlocked"), TileSprite(0));
         Assert.DoesNotContain(Find(Bgs + "/Content").transform.Cast<Transform>(), t => t.GetChild(1).gameObject.activeSelf);
         Click(D + "/Popup(Clone)/Panel/OK");
         Assert.Same(S("Backgrounds/Locked/Background 3"), TileSprite(2));
@@ -225,7 +225,7 @@ public class ShopTests : HostTest
         Click(T + "/Play");
         OpenShop();
         Click(D + "/Window/BackgroundTab");
-        ClickTile(0);
+        Click(Tile(0) + "/Tile");
         Restart();
         Assert.Same(S("Backgrounds/Table/Background 1"), SpriteAt(T + "/Background"));
     }
