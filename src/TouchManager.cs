@@ -705,8 +705,8 @@ public class TouchManager : MonoBehaviour
                             if (selected.tag == "Card" && !isMoved)
                             {
                                 // A column card can go to a foundation only when it is the top
-                                // card of that same column.
-                                if (selected == closestObject)
+                                // card of that same column, with no cards riding on it.
+                                if (selected == closestObject && selected.childCount == 0)
                                 {
                                     l = SimpleFoundation_tap(selected);
                                     if (l)

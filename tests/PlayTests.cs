@@ -217,6 +217,11 @@ public class PlayTests : HostTest
         Assert.Equal(0, Foundation(2).childCount);
         Assert.Equal(2, Foundation(1).childCount);
         Assert.Equal("2", Text(G + "/Move"));
+
+        // H3 fits the foundation but carries C2, so the tap takes both to a black 4.
+        Face(Top(Column(7)), "S4");
+        Tap(h3);
+        Assert.Equal(new[] { "S4", "H3", "C2" }, Names(Column(7)).Skip(6));
     }
 
     [Fact]
