@@ -142,6 +142,11 @@ public class TouchManager : MonoBehaviour
                 //Reverse Card to stock pack
                 _undo = new Undo_Class();
                 GameObject ParentObj = gesture.pickedUIElement.transform.parent.gameObject;
+                // The empty stock has nothing to turn over while the waste is empty too.
+                if (ParentObj == main_canvas.Stock_card && main_canvas.Stock_card.transform.GetChild(0).childCount == 0 && main_canvas.Stock_card.transform.GetChild(1).childCount == 0)
+                {
+                    return;
+                }
 
                 if (ParentObj.name.Contains("Stock"))
                 {
@@ -213,8 +218,8 @@ public class TouchManager : MonoBehaviour
                     // waste back only after IsGameStarted is set.
                     ReverseToStock(ParentObj);
                 }
-                // The hint list is rebuilt after every tap on the stock or waste, even when
-                // nothing moved.
+                // The hint list is rebuilt after every other tap on the stock or waste, even
+                // when nothing moved.
                 main_canvas.hint_card.Set_hintList();
             }
         }

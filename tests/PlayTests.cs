@@ -248,6 +248,21 @@ public class PlayTests : HostTest
     }
 
     [Fact]
+    public void The_empty_stock_turns_nothing_over_while_the_waste_is_empty()
+    {
+        Deal();
+        Face(Stock.GetChild(23), "SA");
+        Aside(1);
+        Tap(Top(Stock));
+        Tap(Top(Waste));
+        Assert.Equal(new[] { "SA" }, Names(Foundation(1)));
+
+        Tap(Stock);
+        Assert.Equal(0, Stock.childCount);
+        Assert.Equal("2", Text(G + "/Move"));
+    }
+
+    [Fact]
     public void Fruitless_hints_count_to_the_no_moves_dialog()
     {
         Deal();
