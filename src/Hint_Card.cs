@@ -441,8 +441,8 @@ public class Hint_Card : MonoBehaviour
 
     /// <summary>
     /// Runs passes over all piles. In each pass the top card of a pile moves to a foundation of the
-    /// same colour and suit whose top card is one lower. An empty foundation takes the card without
-    /// checking its value.
+    /// same colour and suit whose top card is one lower. An empty foundation takes only an ace. A
+    /// moved card is not tried on the next foundation, and passes go on until one moves no card.
     /// </summary>
     IEnumerator auto()
     {
@@ -471,12 +471,12 @@ public class Hint_Card : MonoBehaviour
                 }
             }
 
-            // Sorting changes only the order of the entries. The number of passes depends on the
-            // largest pile alone: with piles of 3, 0 and 5 cards there are 6 passes, enough for
-            // the tallest pile to empty one card per pass.
             Array.Sort(dks);
-            for (int j = 0; j < dks.Max() + 1; j++)
+            // Passes go on until one moves no card, as a card may wait on a card of a later pile.
+            bool moved = true;
+            while (moved)
             {
+                moved = false;
                 for (int i = 0; i < main_canvas.tableus_list.Count; i++)
                 {
 
@@ -507,15 +507,19 @@ public class Hint_Card : MonoBehaviour
                                                     // A short pause between moves staggers the
                                                     // animations.
                                                     yield return new WaitForSeconds(0.01f);
+                                                    moved = true;
+                                                    break;
 
                                                 }
                                             }
-                                            else
+                                            else if (tab_obj.GetComponent<Card>().Card_value == 1)
                                             {
                                                 tab_obj.transform.SetParent(main_canvas.foundation[k].transform);
                                                 StartCoroutine(blockCollectAnimation(tab_obj, main_canvas.foundation[k].gameObject, 0, 0));
                                                 tab_obj.GetComponent<RectTransform>().localScale = Vector2.one;
                                                 yield return new WaitForSeconds(0.01f);
+                                                moved = true;
+                                                break;
 
                                             }
 

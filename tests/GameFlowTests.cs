@@ -70,6 +70,18 @@ public class GameFlowTests : HostTest
         Run("drag " + Q(G + "/Columns/tableaus 1/SK") + " " + Q(G + "/foundation 4"));
     }
 
+    // Auto complete plays every card onto its suit's foundation and wins.
+    static void AutoCompleteWins(MainCanvas m)
+    {
+        Run("click " + Q(G + "/Auto complete"));
+        Run("wait 3");
+        for (int s = 0; s < 4; s++)
+        {
+            Assert.Equal(Enumerable.Range(1, 13).Select(r => Face(s, r)), Names(m.foundation[s].transform));
+        }
+        Assert.NotNull(Find("Canvas/Win_Dialog"));
+    }
+
     static void AssertFreshTable()
     {
         Assert.NotNull(Find(G + "/Tap to start"));
@@ -114,15 +126,29 @@ public class GameFlowTests : HostTest
 
         Run("tap " + Q(G + "/Columns/tableaus 1/H2"));
         Assert.NotNull(Find(G + "/Auto complete"));
-        Run("click " + Q(G + "/Auto complete"));
-        Run("wait 3");
-        for (int s = 0; s < 4; s++)
-        {
-            Assert.Equal(Enumerable.Range(1, 13).Select(r => Face(s, r)), Names(m.foundation[s].transform));
-        }
-        Assert.NotNull(Find("Canvas/Win_Dialog"));
+        AutoCompleteWins(m);
         Assert.Null(Find(G + "/Auto complete"));
         Assert.True(Find(G + "/Undo").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void Auto_complete_waits_for_the_last_ace_and_passes_until_all_are_out()
+    {
+        Deal();
+        MainCanvas m = Table;
+        // Each card lies a column before the card below it of its suit, so a pass frees one rank;
+        // the spade ace tops column 4 (the two of spades column 3), the other aces are out.
+        for (int r = 13; r > 0; r--)
+        {
+            for (int s = 0; s < 4; s++)
+            {
+                Lay(m, (r == 1 && s < 3 ? m.foundation[s] : m.tableus_list[(70 - r - s) % 7]).transform, Face(s, r));
+            }
+        }
+        Object.DestroyImmediate(Stock.GetChild(0).gameObject);
+
+        Run("tap " + Q(G + "/Columns/tableaus 1/S4"));
+        AutoCompleteWins(m);
     }
 
     [Fact]
