@@ -630,6 +630,7 @@ public class MainCanvas : MonoBehaviour
         if (_parent.transform.childCount > 0 && _parent.transform.GetChild(_parent.transform.childCount-1).childCount>0)
         {
             DestroyImmediate(_parent.transform.GetChild(_parent.transform.childCount - 1).GetChild(0).gameObject);
+            _undo.back_removed = true;
         }
        
         if (hint_card.ishint)

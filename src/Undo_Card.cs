@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The undo button of a table. Each step recorded by a move, a draw or a recycle can be taken back:
@@ -88,10 +89,28 @@ public class Undo_Card : MonoBehaviour
             riders[i].SetSiblingIndex(card.GetSiblingIndex() + 1 + i);
             riders[i].gameObject.tag = tag;
         }
+        if (step.back_removed)
+        {
+            Cover(pile.GetChild(card.GetSiblingIndex() - 1));
+        }
         if (pile.name == "Stock" && !HasBack(pile))
         {
             main_canvas.setmove_score.set_backObj(pile);
         }
+    }
+
+    // The card the move turned up goes face down again under a back of the current design, made as
+    // MainCanvas.SetTableus_Back_card makes them.
+    void Cover(Transform card)
+    {
+        GameObject back = new GameObject("Back");
+        Image image = back.AddComponent<Image>();
+        image.sprite = main_canvas.Back_card;
+        image.preserveAspect = true;
+        back.transform.SetParent(card);
+        back.transform.localPosition = Vector3.zero;
+        back.transform.localScale = Vector3.one;
+        back.GetComponent<RectTransform>().sizeDelta = new Vector2(70, 100);
     }
 
     // A recycle: the stock's cards go back to the waste in their old order and its back goes.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One undo step: the card (or "Stock" for a recycle), the pile it came from, its world position
-/// there and its sibling index.
+/// there, its sibling index and whether the move took the back off the card it uncovered.
 /// </summary>
 public class Undo_Class
 {
@@ -10,4 +10,5 @@ public class Undo_Class
     public string parent_from;
     public Vector3 Word_Pos;
     public int index;
+    public bool back_removed;
 }

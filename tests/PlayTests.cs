@@ -170,6 +170,19 @@ public class PlayTests : HostTest
     }
 
     [Fact]
+    public void Undo_covers_again_the_card_a_move_turned_up()
+    {
+        Deal();
+        Tops(OneMove);
+        Transform s4 = Top(Column(3)), beneath = Column(3).GetChild(1);
+        Tap(s4);
+        Click(G + "/Undo");
+        Assert.Same(s4, Top(Column(3)));
+        Assert.Equal(new[] { "Back" }, Names(beneath));
+        Assert.Same(Table.Back_card, beneath.GetChild(0).GetComponent<Image>().sprite);
+    }
+
+    [Fact]
     public void Column_rules()
     {
         Deal();
