@@ -303,6 +303,7 @@ public class MainCanvas : MonoBehaviour
         setmove_score.secondsCount = 0f;
         setmove_score.minuteCount = 0;
         setmove_score.hourCount = 0;
+        setmove_score.decreaseTimer = 0;
         // Shows the zeroed timer as "00:00".
         string time_text = string.Format("{0:00}:{1:00}", setmove_score.minuteCount, (int)setmove_score.secondsCount);
         setmove_score.Time_obj.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = time_text;

@@ -15,7 +15,7 @@ public class SetMove_Score_Time : MonoBehaviour
 
     public bool isTimerPaused;
     MainCanvas main_canvas;
-    float decreaseTimer = 0;
+    public float decreaseTimer = 0;
     public int Score, move;
     public bool isSelected = false;
 

@@ -310,7 +310,9 @@ public class PlayTests : HostTest
     public void A_new_game_starts_its_clock_afresh()
     {
         Deal();
+        Tap(Top(Stock));
         Table.setmove_score.hourCount = 1;
+        Run("wait 4");
         Run("key escape");
         Click(T + "/New_game_dialog/Yes");
         Click(G + "/Tap to start");
@@ -318,6 +320,13 @@ public class PlayTests : HostTest
 
         Tap(Top(Stock));
         Assert.Matches("^00:0[01]$", Text(G + "/Time"));
+        // Its first 2-point cost waits for 10 s of its own play.
+        Tops(OneMove);
+        Tap(Top(Column(3)));
+        Run("wait 5");
+        Assert.Equal("5", Text(G + "/Score"));
+        Run("wait 3");
+        Assert.Equal("3", Text(G + "/Score"));
     }
 
     [Fact]
