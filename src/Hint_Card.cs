@@ -34,7 +34,7 @@ public class Hint_Card : MonoBehaviour
     /// </summary>
     public int[] dks = new int[7];
 
-    int repeatedCounter;
+    public int repeatedCounter;
     bool isback_tableus;
     bool isback_St_wst;
 

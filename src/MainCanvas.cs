@@ -292,6 +292,8 @@ public class MainCanvas : MonoBehaviour
         TapToStartbtn.SetActive(true);
         undo_card.undo_Step.Clear();
         hint_card.hint_card.Clear();
+        hint_card.isRepeatedHint.Clear();
+        hint_card.repeatedCounter = 0;
         hint_card.Auto_complete.SetActive(false);
         IsCardSelected = false;
         IsGameStarted = false;

@@ -307,6 +307,27 @@ public class PlayTests : HostTest
     }
 
     [Fact]
+    public void A_new_game_counts_its_fruitless_hints_afresh()
+    {
+        Deal();
+        Tops(NoMove);
+        Aside(2);
+        for (int i = 0; i < 7; i++)
+        {
+            Click(G + "/Hint");
+        }
+        Click(T + "/NoMovesDialog/New game");
+        Click(T + "/New_game_dialog/Yes");
+        Click(G + "/Tap to start");
+        Run("wait 1");
+
+        Tops(NoMove);
+        Aside(2);
+        Click(G + "/Hint");
+        Assert.Null(Find(T + "/NoMovesDialog"));
+    }
+
+    [Fact]
     public void A_new_game_starts_its_clock_afresh()
     {
         Deal();
