@@ -292,6 +292,8 @@ public class MainCanvas : MonoBehaviour
         TapToStartbtn.SetActive(true);
         undo_card.undo_Step.Clear();
         hint_card.hint_card.Clear();
+        hint_card.isRepeatedHint.Clear();
+        hint_card.repeatedCounter = 0;
         hint_card.Auto_complete.SetActive(false);
         IsCardSelected = false;
         IsGameStarted = false;
@@ -303,6 +305,7 @@ public class MainCanvas : MonoBehaviour
         setmove_score.secondsCount = 0f;
         setmove_score.minuteCount = 0;
         setmove_score.hourCount = 0;
+        setmove_score.decreaseTimer = 0;
         // Shows the zeroed timer as "00:00".
         string time_text = string.Format("{0:00}:{1:00}", setmove_score.minuteCount, (int)setmove_score.secondsCount);
         setmove_score.Time_obj.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = time_text;
@@ -630,6 +633,7 @@ public class MainCanvas : MonoBehaviour
         if (_parent.transform.childCount > 0 && _parent.transform.GetChild(_parent.transform.childCount-1).childCount>0)
         {
             DestroyImmediate(_parent.transform.GetChild(_parent.transform.childCount - 1).GetChild(0).gameObject);
+            _undo.back_removed = true;
         }
        
         if (hint_card.ishint)

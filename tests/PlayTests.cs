@@ -170,6 +170,19 @@ public class PlayTests : HostTest
     }
 
     [Fact]
+    public void Undo_covers_again_the_card_a_move_turned_up()
+    {
+        Deal();
+        Tops(OneMove);
+        Transform s4 = Top(Column(3)), beneath = Column(3).GetChild(1);
+        Tap(s4);
+        Click(G + "/Undo");
+        Assert.Same(s4, Top(Column(3)));
+        Assert.Equal(new[] { "Back" }, Names(beneath));
+        Assert.Same(Table.Back_card, beneath.GetChild(0).GetComponent<Image>().sprite);
+    }
+
+    [Fact]
     public void Column_rules()
     {
         Deal();
@@ -217,6 +230,11 @@ public class PlayTests : HostTest
         Assert.Equal(0, Foundation(2).childCount);
         Assert.Equal(2, Foundation(1).childCount);
         Assert.Equal("2", Text(G + "/Move"));
+
+        // H3 fits the foundation but carries C2, so the tap takes both to a black 4.
+        Face(Top(Column(7)), "S4");
+        Tap(h3);
+        Assert.Equal(new[] { "S4", "H3", "C2" }, Names(Column(7)).Skip(6));
     }
 
     [Fact]
@@ -240,6 +258,21 @@ public class PlayTests : HostTest
         Assert.Equal("25", Text(G + "/Move"));
         Tap(Top(Stock));
         Assert.Equal(new[] { dealt[23] }, Names(Waste));
+    }
+
+    [Fact]
+    public void The_empty_stock_turns_nothing_over_while_the_waste_is_empty()
+    {
+        Deal();
+        Face(Stock.GetChild(23), "SA");
+        Aside(1);
+        Tap(Top(Stock));
+        Tap(Top(Waste));
+        Assert.Equal(new[] { "SA" }, Names(Foundation(1)));
+
+        Tap(Stock);
+        Assert.Equal(0, Stock.childCount);
+        Assert.Equal("2", Text(G + "/Move"));
     }
 
     [Fact]
@@ -274,10 +307,33 @@ public class PlayTests : HostTest
     }
 
     [Fact]
+    public void A_new_game_counts_its_fruitless_hints_afresh()
+    {
+        Deal();
+        Tops(NoMove);
+        Aside(2);
+        for (int i = 0; i < 7; i++)
+        {
+            Click(G + "/Hint");
+        }
+        Click(T + "/NoMovesDialog/New game");
+        Click(T + "/New_game_dialog/Yes");
+        Click(G + "/Tap to start");
+        Run("wait 1");
+
+        Tops(NoMove);
+        Aside(2);
+        Click(G + "/Hint");
+        Assert.Null(Find(T + "/NoMovesDialog"));
+    }
+
+    [Fact]
     public void A_new_game_starts_its_clock_afresh()
     {
         Deal();
+        Tap(Top(Stock));
         Table.setmove_score.hourCount = 1;
+        Run("wait 4");
         Run("key escape");
         Click(T + "/New_game_dialog/Yes");
         Click(G + "/Tap to start");
@@ -285,6 +341,13 @@ public class PlayTests : HostTest
 
         Tap(Top(Stock));
         Assert.Matches("^00:0[01]$", Text(G + "/Time"));
+        // Its first 2-point cost waits for 10 s of its own play.
+        Tops(OneMove);
+        Tap(Top(Column(3)));
+        Run("wait 5");
+        Assert.Equal("5", Text(G + "/Score"));
+        Run("wait 3");
+        Assert.Equal("3", Text(G + "/Score"));
     }
 
     [Fact]
