@@ -218,8 +218,8 @@ public class TouchManager : MonoBehaviour
                     // waste back only after IsGameStarted is set.
                     ReverseToStock(ParentObj);
                 }
-                // The hint list is rebuilt after every other tap on the stock or waste, even
-                // when nothing moved.
+                // The hint list is rebuilt after every tap on the stock or waste, even when
+                // nothing moved.
                 main_canvas.hint_card.Set_hintList();
             }
         }
