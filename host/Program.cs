@@ -1,6 +1,7 @@
 // The start: plays Unity's part for the game - loads "Main", then runs the commands read from
-// standard input, one a line, until "quit" or the end of input.
+// standard input, one a line, until "quit", the game quitting, or the end of input.
 using System;
+using UnityEngine;
 
 public static class Program
 {
@@ -8,7 +9,7 @@ public static class Program
     {
         HostApp.Start();
         string line;
-        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        while (!Application.hasQuit && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             if (Console.IsInputRedirected && line.Trim().Length > 0)
             {

@@ -51,6 +51,14 @@ public class PlayTests : HostTest
         Assert.Null(Find("Canvas/Game_quit"));
         Run("key escape");
         Assert.NotNull(Find("Canvas/Game_quit"));
+
+        Run("click Canvas/Game_quit/No");
+        Assert.Null(Find("Canvas/Game_quit"));
+        Run("key escape");
+        Assert.NotNull(Find("Canvas/Game_quit"));
+        Assert.False(Application.hasQuit);
+        Run("click Canvas/Game_quit/Yes");
+        Assert.True(Application.hasQuit);
     }
 
     [Fact]

@@ -113,6 +113,7 @@ namespace UnityEngine
             scriptDepth = 0;
             frameCount = 0;
             PlayerPrefs.DeleteAll();
+            Application.hasQuit = false;
             Time.ResetClock();
             Input.ResetState();
             EventSystems.EventSystem.current.SetSelectedGameObject(null);

@@ -70,6 +70,15 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
+
+        // Set by Quit; the host ends after the command that quit.
+        public static bool hasQuit { get; internal set; }
+
+        public static void Quit()
+        {
+            Console.Out.WriteLine("Application.Quit: the application quits");
+            hasQuit = true;
+        }
     }
 
     public static class Debug
