@@ -88,9 +88,8 @@ public class GameController : MonoBehaviour {
         if (isAdsSubscribe == false) {
             // Loops until the pick differs from the last shown sprite, so the banner never repeats
             // twice in a row. On the first call both are null, so the loop always runs at least
-            // once. With a one-entry list, the second call spins forever because no different
-            // sprite exists.
-            while (lastAds == sprt) {
+            // once. A one-entry list keeps showing its one sprite.
+            while (lastAds == sprt && (sprt == null || customAdsList.Length > 1)) {
                 sprt = (Sprite)customAdsList.GetValue(UnityEngine.Random.Range(0, customAdsList.Length));
             }
             // adsLink is matched to customAdsList by index, so both arrays must be the same length

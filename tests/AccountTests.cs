@@ -188,6 +188,10 @@ public class AccountTests : HostTest
             Assert.NotSame(shown, ad.sprite);
             shown = ad.sprite;
         }
+        // A one-entry list keeps its one banner (the rotation must not spin on it).
+        Find("Canvas").GetComponent<GameController>().customAdsList = new[] { shown };
+        Assert.True(System.Threading.Tasks.Task.Run(() => Run("wait 30")).Wait(TimeSpan.FromSeconds(20)));
+        Assert.Same(shown, ad.sprite);
 
         Table.setmove_score.move = 29;
         Run("tap \"" + G + "/Stock_card/Stock/ Back\"");
