@@ -688,7 +688,7 @@ public class MainCanvas : MonoBehaviour
         
         // The wait is 0.3 s so both 0.2 s tweens finish before the copy is removed.
         yield return new WaitForSeconds(0.3f);
-        Destroy(GameObject.Find("ob"));
+        Destroy(ob);
         Touch_manager.UpMoveCard();
 
         IsCardSelected = false;
