@@ -446,8 +446,8 @@ public class Hint_Card : MonoBehaviour
     /// </summary>
     IEnumerator auto()
     {
-        GameObject tab_obj = new GameObject();
-        GameObject foun_obj = new GameObject();
+        GameObject tab_obj = null;
+        GameObject foun_obj = null;
         if (main_canvas.tableus_list != null)
         {
             for (int i = 0; i < main_canvas.tableus_list.Count; i++)
