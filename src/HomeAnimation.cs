@@ -78,11 +78,9 @@ public class HomeAnimation : MonoBehaviour
         }
         else if (randomGenerationPartNumber == 2)
         {
-            num_1 = Random.Range(7, 9);
+            num_1 = Random.Range(7, 10);
             while (num_1 == lastNum)
             {
-                // The re-roll can also give 9, which is the only way slot 9 is ever picked, as the
-                // first roll in this band only gives 7 or 8.
                 num_1 = Random.Range(7, 10);
             }
         }
