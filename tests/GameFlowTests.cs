@@ -273,6 +273,16 @@ public class GameFlowTests : HostTest
         Assert.Equal(-143f, panel.transform.localPosition.y, 3);
     }
 
+    // Every foundation card of the table lies on its pile, at its size.
+    static void Placed(MainCanvas m)
+    {
+        foreach (Transform card in m.foundation.SelectMany(f => f.transform.Cast<Transform>()))
+        {
+            Assert.True(Vector3.Distance(Vector3.zero, card.localPosition) < 0.001f);
+            Assert.True(Vector3.Distance(Vector3.one, card.localScale) < 0.001f);
+        }
+    }
+
     [Fact]
     public void G27_orientation()
     {
@@ -287,17 +297,19 @@ public class GameFlowTests : HostTest
 
         Assert.Equal("", Run("tap " + Q(G + "/Columns/tableaus 7/SA")));
         Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
+        Lay(land, land.foundation[1].transform, "HA", "H2", "H3");
         Run("orient portrait");
         Assert.NotNull(Find("Canvas/Portrait"));
         Assert.Null(Find(T));
         Assert.Equal(new[] { "SA" }, Names(porta.foundation[0].transform));
-        Transform ace = porta.foundation[0].transform.GetChild(0);
-        Assert.True(Vector3.Distance(Vector3.zero, ace.localPosition) < 0.001f);
-        Assert.True(Vector3.Distance(Vector3.one, ace.localScale) < 0.001f);
+        Assert.Equal(new[] { "HA", "H2", "H3" }, Names(porta.foundation[1].transform));
+        Placed(porta);
         Assert.All(land.foundation, f => Assert.Equal(0, f.transform.childCount));
 
         Run("orient landscape");
         Assert.Equal(new[] { "SA" }, Names(land.foundation[0].transform));
+        Assert.Equal(new[] { "HA", "H2", "H3" }, Names(land.foundation[1].transform));
+        Placed(land);
         Assert.Equal(52, Piles(land).Sum(p => p.Cast<Transform>().Count(c => c.name != " Back")));
     }
 
