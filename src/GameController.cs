@@ -90,12 +90,12 @@ public class GameController : MonoBehaviour {
             // twice in a row. On the first call both are null, so the loop always runs at least
             // once. A one-entry list keeps showing its one sprite.
             while (lastAds == sprt && (sprt == null || customAdsList.Length > 1)) {
-                sprt = (Sprite)customAdsList.GetValue(UnityEngine.Random.Range(0, customAdsList.Length));
+                sprt = customAdsList[UnityEngine.Random.Range(0, customAdsList.Length)];
             }
             // adsLink is matched to customAdsList by index, so both arrays must be the same length
             // and in the same order. The link is captured in a local so the click handler keeps
             // the URL of the banner it was attached to.
-            string RedirLink = adsLink.GetValue(Array.IndexOf(customAdsList, sprt)).ToString();
+            string RedirLink = adsLink[Array.IndexOf(customAdsList, sprt)];
             customAds.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(GameSparkManager.instance.banner_width + 130, GameSparkManager.instance.banner_height + 15);
             // Shifts the image left by half its padded width. For example, banner_width 320 gives
             // a width of 450 and an x offset of -225.

@@ -48,7 +48,7 @@ public class HomeAnimation : MonoBehaviour
         GameObject item = new GameObject();
         item.name = "MY";
         item.transform.SetParent(card1.transform);
-        item.AddComponent<Image>().sprite = (Sprite)backCard.GetValue(Random.Range(0, backCard.Length));
+        item.AddComponent<Image>().sprite = backCard[Random.Range(0, backCard.Length)];
         // The card starts with zero width; scaleCard widens it from here.
         item.transform.localScale = new Vector3(0, 0.5f, 1);
         int randomGenerationPartNumber = Random.Range(0, 3);

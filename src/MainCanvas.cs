@@ -367,14 +367,14 @@ public class MainCanvas : MonoBehaviour
         {
             InitialCard ic = new InitialCard();
                 
-            GameObject table = ((GameObject)GameObject.Instantiate(Resources.Load("Card")));
+            GameObject table = (GameObject)GameObject.Instantiate(Resources.Load("Card"));
             if (table != null)
             {
                 table.GetComponent<Image>().sprite = tableus[i];
                 table.transform.SetParent(card.transform);
-                (table.GetComponent<RectTransform>() as RectTransform).localPosition = new Vector3(0, Y + 10, 0);
+                table.GetComponent<RectTransform>().localPosition = new Vector3(0, Y + 10, 0);
                 table.GetComponent<Image>().preserveAspect = true;
-                (table.GetComponent<RectTransform>() as RectTransform).localScale = Vector3.one;
+                table.GetComponent<RectTransform>().localScale = Vector3.one;
 
 
                 Y = Y + -10;
@@ -439,8 +439,8 @@ public class MainCanvas : MonoBehaviour
                 // The back is a child of the card it covers. Removing that child turns the card
                 // face up.
                 table_back.transform.SetParent(card.transform.GetChild(i));
-                (table_back.GetComponent<RectTransform>() as RectTransform).localPosition = Vector3.zero;
-                (table_back.GetComponent<RectTransform>() as RectTransform).localScale = Vector3.one;
+                table_back.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                table_back.GetComponent<RectTransform>().localScale = Vector3.one;
                 // This is a fixed 70 x 100 size, not taken from the card's own size.
                 table_back.GetComponent<RectTransform>().sizeDelta = new Vector2(70, 100);
                 table_back.name = "Back";   
@@ -455,15 +455,15 @@ public class MainCanvas : MonoBehaviour
     {
         for (int i = 0; i < stock.Count; i++)
         {
-            GameObject stock_card = ((GameObject)GameObject.Instantiate(Resources.Load("Card")));
+            GameObject stock_card = (GameObject)GameObject.Instantiate(Resources.Load("Card"));
             if (stock_card != null)
             {
                  
                 stock_card.GetComponent<Image>().sprite = stock[i];
                 stock_card.transform.SetParent(Stock_card.transform.GetChild(0));
-                (stock_card.GetComponent<RectTransform>() as RectTransform).localPosition = Vector3.zero;
+                stock_card.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 stock_card.GetComponent<Image>().preserveAspect = true;
-                (stock_card.GetComponent<RectTransform>() as RectTransform).localScale = Vector3.one;
+                stock_card.GetComponent<RectTransform>().localScale = Vector3.one;
                 stock_card.name = stock[i].name;
                 stock_card.tag = "Stock";
                 
@@ -471,15 +471,15 @@ public class MainCanvas : MonoBehaviour
             }
         }
         // The back is added last so it is the final sibling and draws over every stock face.
-        GameObject back = ((GameObject)GameObject.Instantiate(Resources.Load("Card")));
+        GameObject back = (GameObject)GameObject.Instantiate(Resources.Load("Card"));
         if (back != null)
         {
 
             back.GetComponent<Image>().sprite = Back_card;
             back.transform.SetParent(Stock_card.transform.GetChild(0));
-            (back.GetComponent<RectTransform>() as RectTransform).localPosition = Vector3.zero;
+            back.GetComponent<RectTransform>().localPosition = Vector3.zero;
             back.GetComponent<Image>().preserveAspect = true;
-            (back.GetComponent<RectTransform>() as RectTransform).localScale = Vector3.one;
+            back.GetComponent<RectTransform>().localScale = Vector3.one;
             back.name = " Back";
            
 

@@ -28,7 +28,7 @@ public class Pause_dialog : MonoBehaviour
     private void OnEnable()
     {
 
-        if (sound != false)
+        if (sound)
         {
             if (PlayerPrefs.GetInt("sound") == 1)
             {

@@ -336,7 +336,7 @@ public class Theme_dialog : MonoBehaviour
         GameObject dlg = curObj.transform.parent.parent.gameObject;
 
         Sprite sprite = dlg.transform.GetChild(1).GetChild(0).GetComponent<Image>().sprite;
-        Image image = dlg.transform.GetChild(1).GetChild(0).GetComponent<Image>(); ;
+        Image image = dlg.transform.GetChild(1).GetChild(0).GetComponent<Image>();
 
         PlayerPrefs.SetInt("bg_" + sprite.name, 1);
 
