@@ -360,39 +360,39 @@ public class MainCanvas : MonoBehaviour
     /// world position is saved as the animation target, and then the card is moved to the world
     /// origin.
     /// </summary>
-    public void setTableus_card(List<Sprite> tableus, GameObject card)
+    public void setTableus_card(List<Sprite> cards, GameObject column)
     {
         float Y = -10;
-        for (int i = 0; i < tableus.Count; i++)
+        for (int i = 0; i < cards.Count; i++)
         {
             InitialCard ic = new InitialCard();
                 
-            GameObject table = (GameObject)GameObject.Instantiate(Resources.Load("Card"));
-            if (table != null)
+            GameObject card = (GameObject)GameObject.Instantiate(Resources.Load("Card"));
+            if (card != null)
             {
-                table.GetComponent<Image>().sprite = tableus[i];
-                table.transform.SetParent(card.transform);
-                table.GetComponent<RectTransform>().localPosition = new Vector3(0, Y + 10, 0);
-                table.GetComponent<Image>().preserveAspect = true;
-                table.GetComponent<RectTransform>().localScale = Vector3.one;
+                card.GetComponent<Image>().sprite = cards[i];
+                card.transform.SetParent(column.transform);
+                card.GetComponent<RectTransform>().localPosition = new Vector3(0, Y + 10, 0);
+                card.GetComponent<Image>().preserveAspect = true;
+                card.GetComponent<RectTransform>().localScale = Vector3.one;
 
 
                 Y = Y + -10;
-                table.name = tableus[i].name;
-                table.tag = "Card";
-                ic.card = table;
+                card.name = cards[i].name;
+                card.tag = "Card";
+                ic.card = card;
                 // This must be read after the local position is set and before the card is moved
                 // to the origin; otherwise the animation target is wrong.
-                ic.pos = table.transform.position;
+                ic.pos = card.transform.position;
                 initCard.Add(ic);
-                table.transform.position = new Vector3(0f, 0f, 0f);
+                card.transform.position = new Vector3(0f, 0f, 0f);
                 
                 
             }
         }
         // Backs are added after all the column's cards exist, because the count of covered cards
         // comes from childCount.
-        SetTableus_Back_card(card);
+        SetTableus_Back_card(column);
     }
 
     IEnumerator moveInitCardAnimation()
@@ -402,9 +402,9 @@ public class MainCanvas : MonoBehaviour
         // Every card tagged "Card" is gathered at one screen point first, so the deal appears to
         // fly out from it.
         GameObject[] allCards = GameObject.FindGameObjectsWithTag("Card");
-        foreach (GameObject spriteRend in allCards)
+        foreach (GameObject card in allCards)
         {
-            spriteRend.transform.position = new Vector3(5.5f, -1.5f, 0f);
+            card.transform.position = new Vector3(5.5f, -1.5f, 0f);
         }
 
         foreach (InitialCard ic in initCard)
@@ -426,9 +426,9 @@ public class MainCanvas : MonoBehaviour
     /// Covers every card in the column except the last with a back image, so only the top card is
     /// face up. A column with one card gets no back.
     /// </summary>
-    public void SetTableus_Back_card(GameObject card)
+    public void SetTableus_Back_card(GameObject column)
     {
-        for(int i = 0; i < card.transform.childCount - 1; i++)
+        for(int i = 0; i < column.transform.childCount - 1; i++)
         {
             GameObject table_back = new GameObject();
             if (table_back != null)
@@ -438,7 +438,7 @@ public class MainCanvas : MonoBehaviour
                 table_back.GetComponent<Image>().preserveAspect = true;
                 // The back is a child of the card it covers. Removing that child turns the card
                 // face up.
-                table_back.transform.SetParent(card.transform.GetChild(i));
+                table_back.transform.SetParent(column.transform.GetChild(i));
                 table_back.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 table_back.GetComponent<RectTransform>().localScale = Vector3.one;
                 // This is a fixed 70 x 100 size, not taken from the card's own size.
@@ -491,36 +491,36 @@ public class MainCanvas : MonoBehaviour
     /// Drops the selected card on the nearest pile. Any rejected drop animates the card back to
     /// where it started.
     /// </summary>
-    public void MoveCard(GameObject GetClosestObject, RectTransform SelectedObject)
+    public void MoveCard(GameObject closestObject, RectTransform SelectedObject)
     {
-        if (GetClosestObject != null && SelectedObject != null)
+        if (closestObject != null && SelectedObject != null)
         {
-            if (GetClosestObject.name.Contains("tableaus"))
+            if (closestObject.name.Contains("tableaus"))
             {
-                if (GetClosestObject.transform.childCount > 0)
+                if (closestObject.transform.childCount > 0)
                 {
                     // Only the top card of the target column decides whether the drop is legal.
-                    GameObject lstchld = GetClosestObject.transform.GetChild(GetClosestObject.transform.childCount - 1).gameObject;
-                    if (lstchld != null)
+                    GameObject lastChild = closestObject.transform.GetChild(closestObject.transform.childCount - 1).gameObject;
+                    if (lastChild != null)
                     {
                         // A tableau drop needs opposite colours. A top card that is neither red
                         // nor black rejects nothing here and leaves the card where it is.
-                        if (lstchld.GetComponent<Card>().card_color == CardColour.Red)
+                        if (lastChild.GetComponent<Card>().card_color == CardColour.Red)
                         {
                             if (SelectedObject.GetComponent<Card>().card_color == CardColour.Black)
                             {
-                                PlaceSelected_card(SelectedObject, GetClosestObject, lstchld);
+                                PlaceSelected_card(SelectedObject, closestObject, lastChild);
                             }
                             else
                             {
                                 StartCoroutine(Replace_Card(SelectedObject));
                             }
                         }
-                        else if (lstchld.GetComponent<Card>().card_color == CardColour.Black)
+                        else if (lastChild.GetComponent<Card>().card_color == CardColour.Black)
                         {
                             if (SelectedObject.GetComponent<Card>().card_color == CardColour.Red)
                             {
-                                PlaceSelected_card(SelectedObject, GetClosestObject, lstchld);
+                                PlaceSelected_card(SelectedObject, closestObject, lastChild);
                             }
                             else
                             {
@@ -538,7 +538,7 @@ public class MainCanvas : MonoBehaviour
                         SelectedObject.GetComponent<Card>().card_type == CardType.SK ||
                         SelectedObject.GetComponent<Card>().card_type == CardType.HK)
                     {
-                        setCardMove_Pos(SelectedObject, GetClosestObject, null);
+                        setCardMove_Pos(SelectedObject, closestObject, null);
                         setmove_score.Set_Score(5);
                         setmove_score.Set_move(1);
                     }
@@ -548,19 +548,19 @@ public class MainCanvas : MonoBehaviour
                     }
                 }
             }
-            else if (GetClosestObject.name.Contains("foundation"))
+            else if (closestObject.name.Contains("foundation"))
             {
-                if (GetClosestObject.transform.childCount > 0)
+                if (closestObject.transform.childCount > 0)
                 {
-                    GameObject lstchld = GetClosestObject.transform.GetChild(GetClosestObject.transform.childCount - 1).gameObject;
-                    if (lstchld != null)
+                    GameObject lastChild = closestObject.transform.GetChild(closestObject.transform.childCount - 1).gameObject;
+                    if (lastChild != null)
                     {
                         // A card carrying cards stacked on it is never accepted by a foundation.
                         if (SelectedObject.transform.childCount == 0)
                         {
-                            if (lstchld.GetComponent<Card>().card_suit == SelectedObject.GetComponent<Card>().card_suit)
+                            if (lastChild.GetComponent<Card>().card_suit == SelectedObject.GetComponent<Card>().card_suit)
                             {
-                                PlaceSelectd_card_In_Foundation(SelectedObject, GetClosestObject, lstchld);
+                                PlaceSelectd_card_In_Foundation(SelectedObject, closestObject, lastChild);
                             }
                             else
                             {
@@ -576,13 +576,13 @@ public class MainCanvas : MonoBehaviour
                 else
                 {
                     // An empty foundation accepts only an ace. This path scores nothing because no
-                    // card is passed in as lstchld.
+                    // card is passed in as lastChild.
                     if (SelectedObject.GetComponent<Card>().card_type == CardType.CA ||
                             SelectedObject.GetComponent<Card>().card_type == CardType.DA ||
                             SelectedObject.GetComponent<Card>().card_type == CardType.SA ||
                             SelectedObject.GetComponent<Card>().card_type == CardType.HA)
                     {
-                        setCardMove_Pos(SelectedObject, GetClosestObject, null);
+                        setCardMove_Pos(SelectedObject, closestObject, null);
                     }
                     else
                     {
@@ -597,7 +597,7 @@ public class MainCanvas : MonoBehaviour
     /// Undo data is captured before reparenting, because the parent and sibling index change once
     /// the card moves.
     /// </summary>
-    public void setCardMove_Pos(RectTransform SelectedObject, GameObject obj, GameObject lstchld)
+    public void setCardMove_Pos(RectTransform SelectedObject, GameObject obj, GameObject lastChild)
     {
         _undo = new Undo_Class();
         GameObject _parent = SelectedObject.transform.parent.gameObject;
@@ -607,10 +607,10 @@ public class MainCanvas : MonoBehaviour
         _undo.index = SelectedObject.transform.GetSiblingIndex();
         SelectedObject.SetParent(obj.transform);
         SelectedObject.tag = "Card";
-        if (lstchld != null && obj.name.Contains("tableaus"))
+        if (lastChild != null && obj.name.Contains("tableaus"))
         {
             // Sits 20 units below the previous top card, which is twice the deal spacing.
-            SelectedObject.GetComponent<RectTransform>().localPosition = new Vector3(lstchld.transform.localPosition.x, lstchld.transform.localPosition.y - 20, lstchld.transform.localPosition.z);
+            SelectedObject.GetComponent<RectTransform>().localPosition = new Vector3(lastChild.transform.localPosition.x, lastChild.transform.localPosition.y - 20, lastChild.transform.localPosition.z);
             setmove_score.Set_Score(5);
             setmove_score.Set_move(1);
         }else if (obj.name.Contains("foundation"))
@@ -694,25 +694,25 @@ public class MainCanvas : MonoBehaviour
         IsCardSelected = false;
     }
 
-    public void PlaceSelected_card(RectTransform SelectedObject, GameObject tablus_obj, GameObject lstchld)
+    public void PlaceSelected_card(RectTransform SelectedObject, GameObject tablus_obj, GameObject lastChild)
     {
         // A tableau card must be exactly one lower than the card it goes on.
-        if (SelectedObject.GetComponent<Card>().Card_value == lstchld.GetComponent<Card>().Card_value - 1)
+        if (SelectedObject.GetComponent<Card>().Card_value == lastChild.GetComponent<Card>().Card_value - 1)
         {
-            setCardMove_Pos(SelectedObject, tablus_obj, lstchld);
+            setCardMove_Pos(SelectedObject, tablus_obj, lastChild);
         }
         else
         {
             StartCoroutine(Replace_Card(SelectedObject));
         }
     }
-    public void PlaceSelectd_card_In_Foundation(RectTransform SelectedObject, GameObject tablus_obj, GameObject lstchld)
+    public void PlaceSelectd_card_In_Foundation(RectTransform SelectedObject, GameObject foundation_obj, GameObject lastChild)
     {
         // A foundation card must be exactly one higher than the current top, for example 2 onto an
         // ace.
-        if (SelectedObject.GetComponent<Card>().Card_value == lstchld.GetComponent<Card>().Card_value + 1)
+        if (SelectedObject.GetComponent<Card>().Card_value == lastChild.GetComponent<Card>().Card_value + 1)
         {
-            setCardMove_Pos(SelectedObject, tablus_obj, lstchld);
+            setCardMove_Pos(SelectedObject, foundation_obj, lastChild);
         }
         else
         {
