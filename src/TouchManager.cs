@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class TouchManager : MonoBehaviour
 {
     private Undo_Class _undo;
-    private int isActive; //Inactive timer
+    private int inactiveSeconds; //Inactive timer
     private MainCanvas main_canvas; //get main canvas script
     private float fingerYpos;
     private Vector3 deltaPosition;
@@ -65,7 +65,7 @@ public class TouchManager : MonoBehaviour
         Destroy(ParentSelected);
         Destroy(ChildSelection);
         CancelInvoke("Check_Screen_inActiveTime");
-        isActive = 0;
+        inactiveSeconds = 0;
         // A hint still on screen is removed at once as soon as a new touch begins.
         if (GameObject.Find("hint_blink(Clone)") != null)
             DestroyImmediate(GameObject.Find("hint_blink(Clone)"));
@@ -607,9 +607,9 @@ public class TouchManager : MonoBehaviour
     /// hint show 60 seconds after no action!! idle time
     public void Check_Screen_inActiveTime()
     {
-        isActive++;
+        inactiveSeconds++;
         // The test is == 60, not >= 60, so a hint is shown only once for each idle stretch.
-        if (main_canvas != null && isActive == 60 && main_canvas.IsGameStarted)
+        if (main_canvas != null && inactiveSeconds == 60 && main_canvas.IsGameStarted)
         {
             main_canvas.hint_card.Hints_Card();
             CancelInvoke("Check_Screen_inActiveTime");
@@ -628,32 +628,32 @@ public class TouchManager : MonoBehaviour
         bool isMoved = false;
         if (selected != null)
         {
-            bool l = false;
+            bool isPlaced = false;
             if (selected.GetComponent<Card>().card_type == CardType.CA || selected.GetComponent<Card>().card_type == CardType.DA || selected.GetComponent<Card>().card_type == CardType.SA || selected.GetComponent<Card>().card_type == CardType.HA)
             {
                 if (main_canvas.foundation[0].transform.childCount == 0)
                 {
                     main_canvas.MoveCard(main_canvas.foundation[0], selected);
                     isMoved = true;
-                    l = true;
+                    isPlaced = true;
                 }
                 else if (main_canvas.foundation[1].transform.childCount == 0)
                 {
                     main_canvas.MoveCard(main_canvas.foundation[1], selected);
                     isMoved = true;
-                    l = true;
+                    isPlaced = true;
                 }
                 else if (main_canvas.foundation[2].transform.childCount == 0)
                 {
                     main_canvas.MoveCard(main_canvas.foundation[2], selected);
                     isMoved = true;
-                    l = true;
+                    isPlaced = true;
                 }
                 else if (main_canvas.foundation[3].transform.childCount == 0)
                 {
                     main_canvas.MoveCard(main_canvas.foundation[3], selected);
                     isMoved = true;
-                    l = true;
+                    isPlaced = true;
                 }
             }
             else if (selected.GetComponent<Card>().card_type == CardType.CK || selected.GetComponent<Card>().card_type == CardType.DK || selected.GetComponent<Card>().card_type == CardType.SK || selected.GetComponent<Card>().card_type == CardType.HK)
@@ -664,22 +664,22 @@ public class TouchManager : MonoBehaviour
                     {
                         main_canvas.MoveCard(main_canvas.tableus_list[i], selected);
                         isMoved = true;
-                        l = true;
+                        isPlaced = true;
                         break;
                     }
                 }
             }
             else if (selected.tag == "Waste")
             {
-                l = SimpleFoundation_tap(selected);
-                if (l)
+                isPlaced = SimpleFoundation_tap(selected);
+                if (isPlaced)
                 {
                     isMoved = true;
                 }
             }
             // This also runs when an ace or king found no empty place, so those cards can still go
             // onto a column.
-            if (!l)
+            if (!isPlaced)
             {
                 for (int i = 0; i < main_canvas.tableus_list.Count; i++)
                 {
@@ -713,8 +713,8 @@ public class TouchManager : MonoBehaviour
                                 // card of that same column, with no cards riding on it.
                                 if (selected == closestObject && selected.childCount == 0)
                                 {
-                                    l = SimpleFoundation_tap(selected);
-                                    if (l)
+                                    isPlaced = SimpleFoundation_tap(selected);
+                                    if (isPlaced)
                                     {
                                         isMoved = true;
                                         break;
