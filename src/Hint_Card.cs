@@ -32,11 +32,11 @@ public class Hint_Card : MonoBehaviour
     /// One entry per tableau pile, filled by auto(). The loop there writes by tableau index, so it
     /// assumes no more than seven piles.
     /// </summary>
-    public int[] dks = new int[7];
+    public int[] tableus_cardCount = new int[7];
 
     public int repeatedCounter;
     bool isback_tableus;
-    bool isback_St_wst;
+    bool isEmpty_St_wst;
 
 
     void Start()
@@ -370,14 +370,14 @@ public class Hint_Card : MonoBehaviour
     {
         if (GameObject.Find("hint_blink(Clone)") == null)
         {
-            GameObject blnk = Instantiate(Resources.Load("hint_blink")) as GameObject;
+            GameObject blink = Instantiate(Resources.Load("hint_blink")) as GameObject;
 
 
-            blnk.transform.SetParent(main_canvas.MainGame.transform);
-            blnk.GetComponent<RectTransform>().position = check_obj.GetComponent<RectTransform>().position;
+            blink.transform.SetParent(main_canvas.MainGame.transform);
+            blink.GetComponent<RectTransform>().position = check_obj.GetComponent<RectTransform>().position;
             // Reparenting can change the scale, so it is reset to keep the marker the same size as
             // the card.
-            blnk.GetComponent<RectTransform>().localScale = Vector3.one;
+            blink.GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
 
@@ -388,7 +388,7 @@ public class Hint_Card : MonoBehaviour
     public void Check_autoComplete()
     {
         isback_tableus = false;
-        isback_St_wst = false;
+        isEmpty_St_wst = false;
 
         if (main_canvas.tableus_list != null)
         {
@@ -415,12 +415,12 @@ public class Hint_Card : MonoBehaviour
         {
             if (main_canvas.Stock_card.transform.GetChild(0).childCount == 0 && main_canvas.Stock_card.transform.GetChild(1).childCount == 0)
             {
-                isback_St_wst = true;
+                isEmpty_St_wst = true;
             }
         }
 
 
-        if (isback_St_wst && !isback_tableus)
+        if (isEmpty_St_wst && !isback_tableus)
         {
             Auto_complete.SetActive(true);
         }
@@ -456,22 +456,22 @@ public class Hint_Card : MonoBehaviour
                 {
                     if (main_canvas.tableus_list[i].transform.childCount > 0)
                     {
-                        dks[i] = main_canvas.tableus_list[i].transform.childCount;
+                        tableus_cardCount[i] = main_canvas.tableus_list[i].transform.childCount;
 
                     }
                     else
                     {
-                        dks[i] = 0;
+                        tableus_cardCount[i] = 0;
                     }
 
                 }
                 else
                 {
-                    dks[i] = 0;
+                    tableus_cardCount[i] = 0;
                 }
             }
 
-            Array.Sort(dks);
+            Array.Sort(tableus_cardCount);
             // Passes go on until one moves no card, as a card may wait on a card of a later pile.
             bool moved = true;
             while (moved)
