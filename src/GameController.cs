@@ -15,7 +15,7 @@ public class GameController : MonoBehaviour {
     public bool isAdsSubscribe;
 
     private Sprite lastAds;
-    private Sprite sprt;
+    private Sprite currentAds;
 
     public Sprite guestImage;
     public  GameObject customAds;
@@ -89,25 +89,25 @@ public class GameController : MonoBehaviour {
             // Loops until the pick differs from the last shown sprite, so the banner never repeats
             // twice in a row. On the first call both are null, so the loop always runs at least
             // once. A one-entry list keeps showing its one sprite.
-            while (lastAds == sprt && (sprt == null || customAdsList.Length > 1)) {
-                sprt = customAdsList[UnityEngine.Random.Range(0, customAdsList.Length)];
+            while (lastAds == currentAds && (currentAds == null || customAdsList.Length > 1)) {
+                currentAds = customAdsList[UnityEngine.Random.Range(0, customAdsList.Length)];
             }
             // adsLink is matched to customAdsList by index, so both arrays must be the same length
             // and in the same order. The link is captured in a local so the click handler keeps
             // the URL of the banner it was attached to.
-            string RedirLink = adsLink[Array.IndexOf(customAdsList, sprt)];
+            string RedirLink = adsLink[Array.IndexOf(customAdsList, currentAds)];
             customAds.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(GameSparkManager.instance.banner_width + 130, GameSparkManager.instance.banner_height + 15);
             // Shifts the image left by half its padded width. For example, banner_width 320 gives
             // a width of 450 and an x offset of -225.
             customAds.transform.GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(-((GameSparkManager.instance.banner_width + 130) / 2), 0, 0);
-            customAds.transform.GetChild(0).GetComponent<Image>().sprite = sprt;
+            customAds.transform.GetChild(0).GetComponent<Image>().sprite = currentAds;
             // Clears the previous handler first; without this, each 30-second rotation would add
             // another listener and one click would open several links.
             customAds.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             customAds.GetComponentInChildren<Button>().onClick.AddListener(delegate {
                 Application.OpenURL(RedirLink);
             });
-            lastAds = sprt;
+            lastAds = currentAds;
         }
 
     }
@@ -218,16 +218,16 @@ public class GameController : MonoBehaviour {
             // Count 0 or 2 or more means the record is empty or the achievement is already
             // complete, so nothing is checked.
             if (GameSparkManager.instance.day2_dict.Count > 0 && GameSparkManager.instance.day2_dict.Count < 2) {
-                DateTime cureentDate = DateTime.Now;
+                DateTime currentDate = DateTime.Now;
                 DateTime storedDate = DateTime.Parse(GameSparkManager.instance.day2_dict.ElementAt(0).Key);
 
                 // Only the stored date is truncated to midnight. The current time keeps its clock
-                // part, so DIFF.Days counts whole days since the start of the first stored day.
-                TimeSpan DIFF = cureentDate.Subtract(storedDate.Date);
-                if (DIFF.Days == 1) {
+                // part, so diff.Days counts whole days since the start of the first stored day.
+                TimeSpan diff = currentDate.Subtract(storedDate.Date);
+                if (diff.Days == 1) {
 
                     if (int.Parse(GameSparkManager.instance.day2_dict.ElementAt(0).Value) == 1) {
-                        print("Date Only Difference" + DIFF);
+                        print("Date Only Difference" + diff);
                         checkDayDifferent(GameSparkManager.instance.day2_dict, "Complete", "Play_2Days");
                         StartCoroutine(FindObjectOfType<SetMove_Score_Time>().achievementNotifcationPnale("Play for 2 consecutive", (GameObject.Find("AchievementNotificationPanel") != null) ? 3 : 0));
 
@@ -235,7 +235,7 @@ public class GameController : MonoBehaviour {
 
 
                 }
-                else if (DIFF.Days >= 2) {
+                else if (diff.Days >= 2) {
                     // The streak is broken. Removing the key makes the next sync start a new
                     // streak from today.
                     PlayerPrefs.DeleteKey("Play_2Days");
@@ -268,11 +268,11 @@ public class GameController : MonoBehaviour {
 
             GameSparkManager.instance.day3_dict = GameSparkManager.instance.StringToDictionary(PlayerPrefs.GetString("Play_3Days"));
             if (GameSparkManager.instance.day3_dict.Count > 0 && GameSparkManager.instance.day3_dict.Count < 3) {
-                DateTime cureentDate = DateTime.Now;
+                DateTime currentDate = DateTime.Now;
                 DateTime storedDate = DateTime.Parse(GameSparkManager.instance.day3_dict.ElementAt(0).Key);
 
-                TimeSpan DIFF = cureentDate.Subtract(storedDate.Date);
-                if (DIFF.Days == 1) {
+                TimeSpan diff = currentDate.Subtract(storedDate.Date);
+                if (diff.Days == 1) {
 
                     if (int.Parse(GameSparkManager.instance.day3_dict.ElementAt(0).Value) == 1) {
                         checkDayDifferent(GameSparkManager.instance.day3_dict, "2", "Play_3Days");
@@ -281,7 +281,7 @@ public class GameController : MonoBehaviour {
 
 
                 }
-                else if (DIFF.Days == 2 && GameSparkManager.instance.day3_dict.Count == 2) {
+                else if (diff.Days == 2 && GameSparkManager.instance.day3_dict.Count == 2) {
 
                     if (int.Parse(GameSparkManager.instance.day3_dict.ElementAt(1).Value) == 2) {
 
@@ -293,7 +293,7 @@ public class GameController : MonoBehaviour {
 
                 }
                 else
-              if (DIFF.Days >= 3 || (DIFF.Days == 2 && GameSparkManager.instance.day3_dict.Count != 2)) {
+              if (diff.Days >= 3 || (diff.Days == 2 && GameSparkManager.instance.day3_dict.Count != 2)) {
                     PlayerPrefs.DeleteKey("Play_3Days");
                     GameSparkManager.instance.day3_dict.Clear();
                     if (GameSparkManager.instance.isLoggedIn) {
@@ -324,11 +324,11 @@ public class GameController : MonoBehaviour {
 
             GameSparkManager.instance.day5_dict = GameSparkManager.instance.StringToDictionary(PlayerPrefs.GetString("Play_5Days"));
             if (GameSparkManager.instance.day5_dict.Count > 0 && GameSparkManager.instance.day5_dict.Count < 5) {
-                DateTime cureentDate = DateTime.Now;
+                DateTime currentDate = DateTime.Now;
                 DateTime storedDate = DateTime.Parse(GameSparkManager.instance.day5_dict.ElementAt(0).Key);
 
-                TimeSpan DIFF = cureentDate.Subtract(storedDate.Date);
-                if (DIFF.Days == 1) {
+                TimeSpan diff = currentDate.Subtract(storedDate.Date);
+                if (diff.Days == 1) {
 
                     if (int.Parse(GameSparkManager.instance.day5_dict.ElementAt(0).Value) == 1) {
                         checkDayDifferent(GameSparkManager.instance.day5_dict, "2", "Play_5Days");
@@ -337,7 +337,7 @@ public class GameController : MonoBehaviour {
 
 
                 }
-                else if (DIFF.Days == 2 && GameSparkManager.instance.day5_dict.Count == 2) {
+                else if (diff.Days == 2 && GameSparkManager.instance.day5_dict.Count == 2) {
 
                     if (int.Parse(GameSparkManager.instance.day5_dict.ElementAt(1).Value) == 2) {
 
@@ -348,7 +348,7 @@ public class GameController : MonoBehaviour {
 
 
                 }
-                else if (DIFF.Days == 3 && GameSparkManager.instance.day5_dict.Count == 3) {
+                else if (diff.Days == 3 && GameSparkManager.instance.day5_dict.Count == 3) {
 
                     if (int.Parse(GameSparkManager.instance.day5_dict.ElementAt(2).Value) == 3) {
 
@@ -359,7 +359,7 @@ public class GameController : MonoBehaviour {
 
                 }
                 else
-                if (DIFF.Days == 4 && GameSparkManager.instance.day5_dict.Count == 4) {
+                if (diff.Days == 4 && GameSparkManager.instance.day5_dict.Count == 4) {
 
                     if (int.Parse(GameSparkManager.instance.day5_dict.ElementAt(3).Value) == 4) {
 
@@ -370,7 +370,7 @@ public class GameController : MonoBehaviour {
 
                 }
                 else
-              if (DIFF.Days >= 5 || (DIFF.Days == 4 && GameSparkManager.instance.day5_dict.Count != 4) || (DIFF.Days == 3 && GameSparkManager.instance.day5_dict.Count != 3) || (DIFF.Days == 2 && GameSparkManager.instance.day5_dict.Count != 2)) {
+              if (diff.Days >= 5 || (diff.Days == 4 && GameSparkManager.instance.day5_dict.Count != 4) || (diff.Days == 3 && GameSparkManager.instance.day5_dict.Count != 3) || (diff.Days == 2 && GameSparkManager.instance.day5_dict.Count != 2)) {
                     PlayerPrefs.DeleteKey("Play_5Days");
                     GameSparkManager.instance.day5_dict.Clear();
                     if (GameSparkManager.instance.isLoggedIn) {
@@ -388,12 +388,12 @@ public class GameController : MonoBehaviour {
     /// on the same day therefore leave the record unchanged. The key uses the current culture's
     /// date format, which DateTime.Parse reads back in the day checks.
     /// </summary>
-    void checkDayDifferent(Dictionary<string, string> dic, string setvalue, string prefabName) {
+    void checkDayDifferent(Dictionary<string, string> dic, string setvalue, string prefsKey) {
         if (!dic.ContainsKey(DateTime.Today.ToString())) {
             dic.Add(DateTime.Today.ToString(), setvalue);
-            PlayerPrefs.SetString(prefabName, GameSparkManager.instance.DictionaryToString(dic));
+            PlayerPrefs.SetString(prefsKey, GameSparkManager.instance.DictionaryToString(dic));
             if (GameSparkManager.instance.isLoggedIn) {
-                GameSparkManager.instance.SetPlayDaysData(dic, prefabName);
+                GameSparkManager.instance.SetPlayDaysData(dic, prefsKey);
             }
         }
     }
