@@ -197,15 +197,15 @@ public class SetMove_Score_Time : MonoBehaviour
     {
         if (!GameObject.Find("Theme_Dialog"))
         {
-            GameObject pause_Dialog = (GameObject)Instantiate(Resources.Load("Theme_Dialog"));
-            if (pause_Dialog != null)
+            GameObject theme_Dialog = (GameObject)Instantiate(Resources.Load("Theme_Dialog"));
+            if (theme_Dialog != null)
             {
-                pause_Dialog.transform.SetParent(canvas.transform);
-                pause_Dialog.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-                pause_Dialog.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-                pause_Dialog.GetComponent<RectTransform>().localPosition = new Vector3(pause_Dialog.GetComponent<RectTransform>().localPosition.x, pause_Dialog.GetComponent<RectTransform>().localPosition.y, 0);
-                pause_Dialog.GetComponent<RectTransform>().localScale = Vector3.one;
-                pause_Dialog.name = "Theme_Dialog";
+                theme_Dialog.transform.SetParent(canvas.transform);
+                theme_Dialog.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+                theme_Dialog.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+                theme_Dialog.GetComponent<RectTransform>().localPosition = new Vector3(theme_Dialog.GetComponent<RectTransform>().localPosition.x, theme_Dialog.GetComponent<RectTransform>().localPosition.y, 0);
+                theme_Dialog.GetComponent<RectTransform>().localScale = Vector3.one;
+                theme_Dialog.name = "Theme_Dialog";
             }
         }
     }
@@ -214,15 +214,15 @@ public class SetMove_Score_Time : MonoBehaviour
     {
         if (!GameObject.Find("Achievements_dialog"))
         {
-            GameObject pause_Dialog = (GameObject)Instantiate(Resources.Load("Achievements"));
-            if (pause_Dialog != null)
+            GameObject achievements_Dialog = (GameObject)Instantiate(Resources.Load("Achievements"));
+            if (achievements_Dialog != null)
             {
-                pause_Dialog.transform.SetParent(canvas.transform);
-                pause_Dialog.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-                pause_Dialog.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-                pause_Dialog.GetComponent<RectTransform>().localPosition = new Vector3(pause_Dialog.GetComponent<RectTransform>().localPosition.x, pause_Dialog.GetComponent<RectTransform>().localPosition.y, 0);
-                pause_Dialog.GetComponent<RectTransform>().localScale = Vector3.one;
-                pause_Dialog.name = "Achievements_dialog";
+                achievements_Dialog.transform.SetParent(canvas.transform);
+                achievements_Dialog.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+                achievements_Dialog.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+                achievements_Dialog.GetComponent<RectTransform>().localPosition = new Vector3(achievements_Dialog.GetComponent<RectTransform>().localPosition.x, achievements_Dialog.GetComponent<RectTransform>().localPosition.y, 0);
+                achievements_Dialog.GetComponent<RectTransform>().localScale = Vector3.one;
+                achievements_Dialog.name = "Achievements_dialog";
             }
         }
     }
