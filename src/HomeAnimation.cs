@@ -10,24 +10,24 @@ using UnityEngine.UI;
 public class HomeAnimation : MonoBehaviour
 {
     public GameObject Canvas;
-    GameObject card1;
+    GameObject stock;
     public Sprite[] backCard;
     public GameObject facebook_btn;
 
-    int num_1;
-    int lastNum;
+    int slot;
+    int lastSlot;
     int lastGenerationPartNumber;
     int count;
     
     void Start()
     {
-        card1 = new GameObject();
-        card1.name = "Stock";
-        card1.transform.localPosition = Vector3.zero;
-        card1.transform.localScale = new Vector3(0.02f, 0.02f, 0.02f);
+        stock = new GameObject();
+        stock.name = "Stock";
+        stock.transform.localPosition = Vector3.zero;
+        stock.transform.localScale = new Vector3(0.02f, 0.02f, 0.02f);
         // The Stock holder is a child of this object, so every card is placed and scaled in this
         // object's local space.
-        card1.transform.SetParent(gameObject.transform);
+        stock.transform.SetParent(gameObject.transform);
         // One card every 0.25 s, starting at once and running while this object is active.
         InvokeRepeating("genCard", 0.0f, 0.25f);
     }
@@ -47,7 +47,7 @@ public class HomeAnimation : MonoBehaviour
         count++;
         GameObject item = new GameObject();
         item.name = "MY";
-        item.transform.SetParent(card1.transform);
+        item.transform.SetParent(stock.transform);
         item.AddComponent<Image>().sprite = backCard[Random.Range(0, backCard.Length)];
         // The card starts with zero width; scaleCard widens it from here.
         item.transform.localScale = new Vector3(0, 0.5f, 1);
@@ -60,66 +60,66 @@ public class HomeAnimation : MonoBehaviour
         }
         if (randomGenerationPartNumber == 0)
         {
-            num_1 = Random.Range(0, 3);
+            slot = Random.Range(0, 3);
             // Within a band the slot must also differ from the last one; since the band has just
             // changed, this loop ends on its first pass.
-            while (num_1 == lastNum)
+            while (slot == lastSlot)
             {
-                num_1 = Random.Range(0, 3);
+                slot = Random.Range(0, 3);
             }
         }
         else if (randomGenerationPartNumber == 1)
         {
-            num_1 = Random.Range(3, 7);
-            while (num_1 == lastNum)
+            slot = Random.Range(3, 7);
+            while (slot == lastSlot)
             {
-                num_1 = Random.Range(3, 7);
+                slot = Random.Range(3, 7);
             }
         }
         else if (randomGenerationPartNumber == 2)
         {
-            num_1 = Random.Range(7, 10);
-            while (num_1 == lastNum)
+            slot = Random.Range(7, 10);
+            while (slot == lastSlot)
             {
-                num_1 = Random.Range(7, 10);
+                slot = Random.Range(7, 10);
             }
         }
         lastGenerationPartNumber = randomGenerationPartNumber;
-        lastNum = num_1;
-        item.name = num_1.ToString() + " _ " + count.ToString();
-        if (num_1 == 0)
+        lastSlot = slot;
+        item.name = slot.ToString() + " _ " + count.ToString();
+        if (slot == 0)
         {
             item.transform.localPosition = new Vector3(Random.Range(-400, -350), 350, 0);
         }
-        else if (num_1 == 1)
+        else if (slot == 1)
         {
             item.transform.localPosition = new Vector3(Random.Range(-300, -250), 350, 0);
         }
-        else if (num_1 == 2)
+        else if (slot == 2)
         {
             item.transform.localPosition = new Vector3(Random.Range(-200, -150), 350, 0);
         }
-        else if (num_1 == 3)
+        else if (slot == 3)
         {
             item.transform.localPosition = new Vector3(Random.Range(-100, -50), 350, 0);
         }
-        else if (num_1 == 4)
+        else if (slot == 4)
         {
             item.transform.localPosition = new Vector3(Random.Range(0, 50), 350, 0);
         }
-        else if (num_1 == 5)
+        else if (slot == 5)
         {
             item.transform.localPosition = new Vector3(Random.Range(100, 150), 350, 0);
         }
-        else if (num_1 == 6)
+        else if (slot == 6)
         {
             item.transform.localPosition = new Vector3(Random.Range(200, 250), 350, 0);
         }
-        else if (num_1 == 7)
+        else if (slot == 7)
         {
             item.transform.localPosition = new Vector3(Random.Range(300, 350), 350, 0);
         }
-        else if (num_1 == 8)
+        else if (slot == 8)
         {
             item.transform.localPosition = new Vector3(Random.Range(400, 420), 350, 0);
         }
@@ -206,20 +206,20 @@ public class HomeAnimation : MonoBehaviour
     }
     void continueAnim()
     {
-        GameObject abc = GameObject.Find("Stock");
-        for (int i = 0; i < abc.transform.childCount; i++)
+        GameObject stock_obj = GameObject.Find("Stock");
+        for (int i = 0; i < stock_obj.transform.childCount; i++)
         {
-            Color s = abc.transform.GetChild(i).GetComponent<Image>().color;
-            s.a = 1;
-            abc.transform.GetChild(i).GetComponent<Image>().color = s;
+            Color color = stock_obj.transform.GetChild(i).GetComponent<Image>().color;
+            color.a = 1;
+            stock_obj.transform.GetChild(i).GetComponent<Image>().color = color;
             // Each card already under Stock moves to a random point within ±470 by ±315 over 20
             // seconds and is made fully opaque first.
-            abc.transform.GetChild(i).transform.DOLocalMove(new Vector3(Random.Range(-470, 470), Random.Range(-315, 315), 1), 20, false);
-            abc.transform.GetChild(i).transform.DOScale(new Vector3(0.7f, 1, 1), 10);
+            stock_obj.transform.GetChild(i).transform.DOLocalMove(new Vector3(Random.Range(-470, 470), Random.Range(-315, 315), 1), 20, false);
+            stock_obj.transform.GetChild(i).transform.DOScale(new Vector3(0.7f, 1, 1), 10);
             Vector3 localRotation = Vector3.zero;
             float rangeZ = 90f;
             Vector3 rotation = new Vector3(localRotation.x, localRotation.y, localRotation.z + Random.Range(rangeZ * -1, rangeZ));
-            abc.transform.GetChild(i).transform.DOLocalRotate(rotation, 6f, RotateMode.Fast);
+            stock_obj.transform.GetChild(i).transform.DOLocalRotate(rotation, 6f, RotateMode.Fast);
         }
     }
 
