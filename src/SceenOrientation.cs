@@ -16,7 +16,7 @@ public class SceenOrientation : MonoBehaviour
     public GameObject Porta_Canvas;
     public bool islandScpe;
     public bool isPortrait;
-    bool check = false;
+    bool isShiftPending = false;
 
     void Awake()
     {
@@ -80,7 +80,7 @@ public class SceenOrientation : MonoBehaviour
             Land_Canvas.SetActive(false);
             isPortrait = true;
             islandScpe = false;
-            check = true;
+            isShiftPending = true;
             // Both branches pass the portrait canvas first; Shift_card uses the flags set just
             // above to move the cards onto the table now shown.
             Shift_card(Porta_Canvas, Land_Canvas);
@@ -91,7 +91,7 @@ public class SceenOrientation : MonoBehaviour
             Porta_Canvas.SetActive(false);
             islandScpe = true;
             isPortrait = false;
-            check = true;
+            isShiftPending = true;
             Shift_card(Porta_Canvas, Land_Canvas);
         }
 
@@ -100,12 +100,12 @@ public class SceenOrientation : MonoBehaviour
     public void Shift_card(GameObject porta, GameObject land)
     {
 
-        // check makes one orientation change move cards only once. Foundation lists in both
-        // canvases must have the same length and order. A portrait table not started yet (its
+        // isShiftPending makes one orientation change move cards only once. Foundation lists in
+        // both canvases must have the same length and order. A portrait table not started yet (its
         // Start would clear them) gets the cards at the next frame's check.
-        if (isPortrait && check == true && porta.GetComponent<MainCanvas>().setmove_score != null)
+        if (isPortrait && isShiftPending == true && porta.GetComponent<MainCanvas>().setmove_score != null)
         {
-            check = false;
+            isShiftPending = false;
             if (land.GetComponent<MainCanvas>().foundation != null)
             {
                 for (int i = 0; i < land.GetComponent<MainCanvas>().foundation.Count; i++)
@@ -115,11 +115,11 @@ public class SceenOrientation : MonoBehaviour
                         while (land.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                         {
                             // The bottom card moves on each pass, so the pile keeps its order.
-                            GameObject Card = land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
-                            Card.transform.SetParent(porta.GetComponent<MainCanvas>().foundation[i].transform);
+                            GameObject card = land.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
+                            card.transform.SetParent(porta.GetComponent<MainCanvas>().foundation[i].transform);
 
-                            Card.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                            Card.GetComponent<RectTransform>().localScale = Vector3.one;
+                            card.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                            card.GetComponent<RectTransform>().localScale = Vector3.one;
                         }
                     }
                 }
@@ -127,7 +127,7 @@ public class SceenOrientation : MonoBehaviour
         }
         else if (islandScpe)
         {
-            check = false;
+            isShiftPending = false;
             if (porta.GetComponent<MainCanvas>().foundation != null)
             {
                 for (int i = 0; i < porta.GetComponent<MainCanvas>().foundation.Count; i++)
@@ -137,11 +137,11 @@ public class SceenOrientation : MonoBehaviour
                     {
                         while (porta.GetComponent<MainCanvas>().foundation[i].transform.childCount > 0)
                         {
-                            GameObject Card = porta.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
-                            Card.transform.SetParent(land.GetComponent<MainCanvas>().foundation[i].transform);
+                            GameObject card = porta.GetComponent<MainCanvas>().foundation[i].transform.GetChild(0).gameObject;
+                            card.transform.SetParent(land.GetComponent<MainCanvas>().foundation[i].transform);
 
-                            Card.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                            Card.GetComponent<RectTransform>().localScale = Vector3.one;
+                            card.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                            card.GetComponent<RectTransform>().localScale = Vector3.one;
                         }
                     }
                 }
