@@ -603,7 +603,7 @@ public class MainCanvas : MonoBehaviour
         GameObject _parent = SelectedObject.transform.parent.gameObject;
         _undo.Card_name = SelectedObject.name;
         _undo.parent_from = _parent.name;
-        _undo.Word_Pos = Touch_manager.Selected_Card_StartWord_Pos;
+        _undo.World_Pos = Touch_manager.Selected_Card_StartWorld_Pos;
         _undo.index = SelectedObject.transform.GetSiblingIndex();
         SelectedObject.SetParent(obj.transform);
         SelectedObject.tag = "Card";
@@ -684,7 +684,7 @@ public class MainCanvas : MonoBehaviour
             }
         }
         SelectedObject.DOLocalMove(Touch_manager.Selected_Card_StartPos, 0.2f, false);
-        ob.transform.DOMove(Touch_manager.Selected_Card_StartWord_Pos, 0.2f, false);
+        ob.transform.DOMove(Touch_manager.Selected_Card_StartWorld_Pos, 0.2f, false);
         
         // The wait is 0.3 s so both 0.2 s tweens finish before the copy is removed.
         yield return new WaitForSeconds(0.3f);

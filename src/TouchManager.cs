@@ -16,7 +16,7 @@ public class TouchManager : MonoBehaviour
     private GameObject ParentSelected, ChildSelection;
 
     public Vector3 Selected_Card_StartPos; //oposition 
-    public Vector3 Selected_Card_StartWord_Pos; //Perminent position
+    public Vector3 Selected_Card_StartWorld_Pos; //Perminent position
     private Vector2 _startPressPosition; //find drag or simple tap
 
 
@@ -86,7 +86,7 @@ public class TouchManager : MonoBehaviour
 
                 main_canvas.setmove_score.isTimerPaused = true;
                 Selected_Card_StartPos = SelectedObject.transform.localPosition;
-                Selected_Card_StartWord_Pos = SelectedObject.transform.position;
+                Selected_Card_StartWorld_Pos = SelectedObject.transform.position;
                 _startPressPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                 // Only a top card with nothing stacked on it gets a single highlight sprite here;
@@ -123,7 +123,7 @@ public class TouchManager : MonoBehaviour
                     main_canvas.setmove_score.isTimerPaused = true;
                     _startPressPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                     Selected_Card_StartPos = SelectedObject.transform.localPosition;
-                    Selected_Card_StartWord_Pos = SelectedObject.transform.position;
+                    Selected_Card_StartWorld_Pos = SelectedObject.transform.position;
 
                     if ((SelectedObject.GetSiblingIndex() == SelectedObject.transform.parent.childCount - 1) && (SelectedObject.transform.childCount == 0))
                     {
@@ -169,7 +169,7 @@ public class TouchManager : MonoBehaviour
                         {
                             _undo.Card_name = last.name;
                             _undo.parent_from = last.transform.parent.name;
-                            _undo.Word_Pos = last.transform.position;
+                            _undo.World_Pos = last.transform.position;
                             _undo.index = last.transform.GetSiblingIndex();
                             last.transform.SetParent(main_canvas.Stock_card.transform.GetChild(1));
                             last.GetComponent<RectTransform>().localPosition = Vector3.zero;
@@ -191,7 +191,7 @@ public class TouchManager : MonoBehaviour
                             {
                                 _undo.Card_name = last.name;
                                 _undo.parent_from = last.transform.parent.name;
-                                _undo.Word_Pos = last.transform.position;
+                                _undo.World_Pos = last.transform.position;
                                 _undo.index = last.transform.GetSiblingIndex();
                                 last.transform.SetParent(main_canvas.Stock_card.transform.GetChild(1));
                                 StartCoroutine(wastWait(last));
@@ -204,7 +204,7 @@ public class TouchManager : MonoBehaviour
                             {
                                 _undo.Card_name = last.name;
                                 _undo.parent_from = last.transform.parent.name;
-                                _undo.Word_Pos = last.transform.position;
+                                _undo.World_Pos = last.transform.position;
                                 _undo.index = last.transform.GetSiblingIndex();
                                 StartCoroutine(stockWait());
                             }
@@ -268,7 +268,7 @@ public class TouchManager : MonoBehaviour
             {
                 _undo.Card_name = last.name;
                 _undo.parent_from = last.transform.parent.name;
-                _undo.Word_Pos = last.transform.position;
+                _undo.World_Pos = last.transform.position;
                 _undo.index = last.transform.GetSiblingIndex();
                 last.transform.SetParent(main_canvas.Stock_card.transform.GetChild(1));
                 last.GetComponent<RectTransform>().localPosition = Vector3.zero;
@@ -287,7 +287,7 @@ public class TouchManager : MonoBehaviour
                 {
                     _undo.Card_name = last.name;
                     _undo.parent_from = last.transform.parent.name;
-                    _undo.Word_Pos = last.transform.position;
+                    _undo.World_Pos = last.transform.position;
                     _undo.index = last.transform.GetSiblingIndex();
                     last.transform.SetParent(main_canvas.Stock_card.transform.GetChild(1));
                     StartCoroutine(wastWait(last));
@@ -300,7 +300,7 @@ public class TouchManager : MonoBehaviour
                 {
                     _undo.Card_name = last.name;
                     _undo.parent_from = last.transform.parent.name;
-                    _undo.Word_Pos = last.transform.position;
+                    _undo.World_Pos = last.transform.position;
                     _undo.index = last.transform.GetSiblingIndex();
                     StartCoroutine(stockWait());
                 }

@@ -75,7 +75,7 @@ public class Undo_Card : MonoBehaviour
         card.SetSiblingIndex(System.Math.Min(step.index, pile.childCount - 1));
         if (tag == "Card")
         {
-            card.position = step.Word_Pos;
+            card.position = step.World_Pos;
         }
         else
         {

@@ -8,7 +8,7 @@ public class Undo_Class
 {
     public string Card_name;
     public string parent_from;
-    public Vector3 Word_Pos;
+    public Vector3 World_Pos;
     public int index;
     public bool back_removed;
 }
