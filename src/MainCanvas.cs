@@ -658,37 +658,37 @@ public class MainCanvas : MonoBehaviour
     public IEnumerator Replace_Card(RectTransform SelectedObject)
     {
         IsCardSelected = true;
-        GameObject ob = new GameObject();
-        ob.name = "ob";
-        ob.transform.SetParent(gameObject.transform);
-        ob.AddComponent<Image>().sprite = SelectedObject.GetComponent<Image>().sprite;
-        ob.GetComponent<Image>().preserveAspect = true;
-        ob.GetComponent<RectTransform>().sizeDelta = SelectedObject.GetComponent<RectTransform>().sizeDelta;
-        ob.GetComponent<RectTransform>().localScale = SelectedObject.GetComponent<RectTransform>().localScale;
-        ob.transform.position = SelectedObject.transform.position;
+        GameObject copy = new GameObject();
+        copy.name = "ob";
+        copy.transform.SetParent(gameObject.transform);
+        copy.AddComponent<Image>().sprite = SelectedObject.GetComponent<Image>().sprite;
+        copy.GetComponent<Image>().preserveAspect = true;
+        copy.GetComponent<RectTransform>().sizeDelta = SelectedObject.GetComponent<RectTransform>().sizeDelta;
+        copy.GetComponent<RectTransform>().localScale = SelectedObject.GetComponent<RectTransform>().localScale;
+        copy.transform.position = SelectedObject.transform.position;
         int Y = -20;
         if (SelectedObject.transform.childCount > 0)
         {
             for (int i = 0; i < SelectedObject.transform.childCount; i++)
             {
-                GameObject obj = new GameObject();
-                obj.name = "ob";
-                obj.transform.SetParent(ob.transform);
-                obj.AddComponent<Image>().sprite = SelectedObject.transform.GetChild(i).GetComponent<Image>().sprite;
-                obj.GetComponent<Image>().preserveAspect = true;
+                GameObject childCopy = new GameObject();
+                childCopy.name = "ob";
+                childCopy.transform.SetParent(copy.transform);
+                childCopy.AddComponent<Image>().sprite = SelectedObject.transform.GetChild(i).GetComponent<Image>().sprite;
+                childCopy.GetComponent<Image>().preserveAspect = true;
                 // Copies are spaced 20 units apart, the same spacing as placed cards.
-                obj.GetComponent<RectTransform>().localPosition = new Vector3(0, Y, 0);
-                obj.GetComponent<RectTransform>().sizeDelta = SelectedObject.GetComponent<RectTransform>().sizeDelta;
-                obj.GetComponent<RectTransform>().localScale = SelectedObject.GetComponent<RectTransform>().localScale;
+                childCopy.GetComponent<RectTransform>().localPosition = new Vector3(0, Y, 0);
+                childCopy.GetComponent<RectTransform>().sizeDelta = SelectedObject.GetComponent<RectTransform>().sizeDelta;
+                childCopy.GetComponent<RectTransform>().localScale = SelectedObject.GetComponent<RectTransform>().localScale;
                 Y = Y + -20;
             }
         }
         SelectedObject.DOLocalMove(Touch_manager.Selected_Card_StartPos, 0.2f, false);
-        ob.transform.DOMove(Touch_manager.Selected_Card_StartWorld_Pos, 0.2f, false);
+        copy.transform.DOMove(Touch_manager.Selected_Card_StartWorld_Pos, 0.2f, false);
         
         // The wait is 0.3 s so both 0.2 s tweens finish before the copy is removed.
         yield return new WaitForSeconds(0.3f);
-        Destroy(ob);
+        Destroy(copy);
         Touch_manager.UpMoveCard();
 
         IsCardSelected = false;
